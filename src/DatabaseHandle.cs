@@ -12,11 +12,11 @@ internal struct DatabaseHandle
 
 	public static unsafe void CopyFrom(DatabaseHandle* target, DatabaseHandle* source)
 	{
-		Module1.CopyDatabase(target, source);
+		Module1.CopyGcHandle(target, source);
 	}
 
 	public static unsafe void Release(DatabaseHandle* target)
 	{
-		Module1.ReleaseDatabase(target);
+		Module1.FreeGcHandle(target);
 	}
 }

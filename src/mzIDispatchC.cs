@@ -12,7 +12,7 @@ internal struct mzIDispatchC
 
 	public static unsafe void CopyFrom(mzIDispatchC* target, mzIDispatchC* source)
 	{
-		Module1.CopyDispatch(target, source);
+		Module1.AssignDispatch(target, source);
 	}
 
 	public static unsafe void Release(mzIDispatchC* target)

@@ -14,12 +14,12 @@ namespace VeldaLor
 
 		public static unsafe void CopyFrom(DictionaryObj* target, DictionaryObj* source)
 		{
-			Module1.CopyDictionary(target, source);
+			Module1.AssignDictionaryObj(target, source);
 		}
 
 		public static unsafe void Release(DictionaryObj* target)
 		{
-			Module1.ReleaseDictionary(target);
+			Module1.ReleaseDictionaryObj(target);
 		}
 	}
 }

@@ -143,8 +143,8 @@ namespace Rentadex.BelriTia.Revit
 
                 // File.Move throws when pFileName already exists, so an existing target makes the
                 // method return false.
-                File.Move(path + @"\" + tempFileName, pFileName);
-                File.Delete(path + @"\" + tempFileName);
+                File.Move(Path.Combine(path, tempFileName), pFileName);
+                File.Delete(Path.Combine(path, tempFileName));
 
                 return true;
             }
@@ -173,9 +173,9 @@ namespace Rentadex.BelriTia.Revit
             // a missing key or any other value keeps DEFAULT.
             string exportLevelOfDetail = "DEFAULT";
             // convert LOD into string
-            if (pOptions.ContainsKey("lod"))
+            if (pOptions.ContainsKey("Lod"))
             {
-                string lod = pOptions["lod"];
+                string lod = pOptions["Lod"];
                 if (lod == "0") exportLevelOfDetail = "LOW";
                 else if (lod == "1") exportLevelOfDetail = "MED";
                 else if (lod == "2") exportLevelOfDetail = "HI";

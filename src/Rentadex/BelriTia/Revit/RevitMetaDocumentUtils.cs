@@ -1,4 +1,7 @@
+using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.InteropServices;
 
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
@@ -22,6 +25,62 @@ namespace Rentadex.BelriTia.Revit
             // The value is read from the "MatMap" section of the plug-in's global options, keyed
             // by the variable name.
             return RevitPluginNet.Instance().GetGlobalOption("MatMap", variableName);
+        }
+
+        /// <summary>
+        /// Returns the object a native record's slot holds a handle to (null for an empty slot)
+        /// </summary>
+        internal static unsafe object GetRecordTarget(void* record)
+        {
+            long slot = *(long*)record;
+            return slot == 0 ? null : GCHandle.FromIntPtr(new IntPtr(slot)).Target;
+        }
+
+        private static unsafe RevitMetaAttribute GetAttribute(mExtAttrBaseC* mParameter)
+        {
+            return (RevitMetaAttribute)GetRecordTarget(mParameter);
+        }
+
+        public static unsafe string GetFamilyParameterName(mExtAttrBaseC* mParameter)
+        {
+            return GetAttribute(mParameter).Name;
+        }
+
+        public static unsafe string GetFamilyParameterDescription(mExtAttrBaseC* mParameter)
+        {
+            return GetAttribute(mParameter).Description;
+        }
+
+        public static unsafe string GetFamilyParameterValue(mExtAttrBaseC* mParameter)
+        {
+            return GetAttribute(mParameter).Value;
+        }
+
+        public static unsafe string GetFamilyParameterGroupName(mExtAttrBaseC* mParameter)
+        {
+            return GetAttribute(mParameter).Group;
+        }
+
+        public static unsafe string GetFamilyParameterUnits(mExtAttrBaseC* mParameter)
+        {
+            return GetAttribute(mParameter).Units;
+        }
+
+        /// <summary>
+        /// Returns the parameter type of an attribute; without one, the type matching its units
+        /// </summary>
+        public static unsafe string GetFamilyParameterParameterTypeName(mExtAttrBaseC* mParameter)
+        {
+            RevitMetaAttribute attribute = GetAttribute(mParameter);
+            return String.IsNullOrEmpty(attribute.ParameterType) ? RevitUnitUtils.GetMatchingParameterType(attribute.Units ?? "") : attribute.ParameterType;
+        }
+
+        /// <summary>
+        /// Returns the shared attributes of a classification, keyed by the shared parameter's GUID
+        /// </summary>
+        public static unsafe IDictionary<string, RevitSharedAttribute> GetSharedAttributes(m3dDocumentC* mDocument, mDocClassifyIdInfoC* mClassification)
+        {
+            return (IDictionary<string, RevitSharedAttribute>)GetRecordTarget(mClassification);
         }
 
     }

@@ -6,7 +6,7 @@ using Autodesk.Revit.ApplicationServices;
 
 namespace Rentadex.BelriTia.Revit
 {
-    public static class RevitParameterUtils
+    public static partial class RevitParameterUtils
     {
         #region Parameter Utils
 

@@ -1059,7 +1059,7 @@ namespace Rentadex.BelriTia.Revit
                 directoryToSearch = directories;
                 try
                 {
-                    var directory = directoryToSearch.Substring(directoryToSearch.LastIndexOf("\\") + 1);
+                    var directory = System.IO.Path.GetFileName(directoryToSearch);
                     String tgtDirectory = Module1.gep(targetDirectory, directory);
                     Module1.gev(tgtDirectory);
                     DirectoryConvertRecurse(tgtDirectory, directoryToSearch, targetFormat, results, options);

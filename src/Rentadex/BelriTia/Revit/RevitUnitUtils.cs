@@ -104,14 +104,14 @@ namespace Rentadex.BelriTia.Revit
             converters["pa"] = new RevitUnitConversion(DisplayUnitType.DUT_PASCALS, 1, 0);
             converters["kpa"] = new RevitUnitConversion(DisplayUnitType.DUT_KILOPASCALS, 1, 0);
             converters["n/m^2"] = new RevitUnitConversion(DisplayUnitType.DUT_NEWTONS_PER_SQUARE_METER, 1, 0);
-            converters["kg/(m*s^2)"] = new RevitUnitConversion(DisplayUnitType.DUT_KILOGRAMS_MASS_PER_SQUARE_METER, 1, 0);
+            converters["kg/(m*s^2)"] = new RevitUnitConversion(DisplayUnitType.DUT_PASCALS, 1, 0);
             converters["bar"] = new RevitUnitConversion(DisplayUnitType.DUT_BARS, 1, 0);
             converters["mbar"] = new RevitUnitConversion(DisplayUnitType.DUT_BARS, 0.001, 0);
             converters["mws"] = new RevitUnitConversion(DisplayUnitType.DUT_BARS, 0.0980665, 0);
             converters["m w.c."] = new RevitUnitConversion(DisplayUnitType.DUT_BARS, 0.0980665, 0);
             converters["mmws"] = new RevitUnitConversion(DisplayUnitType.DUT_BARS, 0.0000980665, 0);
             converters["mm w.c."] = new RevitUnitConversion(DisplayUnitType.DUT_BARS, 0.0000980665, 0);
-            converters["N/mm^2"] = new RevitUnitConversion(DisplayUnitType.DUT_PASCALS, 1000000, 0);
+            converters["n/mm^2"] = new RevitUnitConversion(DisplayUnitType.DUT_PASCALS, 1000000, 0);
             converters["m/s"] = new RevitUnitConversion(DisplayUnitType.DUT_METERS_PER_SECOND, 1, 0);
             converters["km/h"] = new RevitUnitConversion(DisplayUnitType.DUT_KILOMETERS_PER_HOUR, 1, 0);
             converters["m/sec"] = new RevitUnitConversion(DisplayUnitType.DUT_METERS_PER_SECOND, 1, 0);
@@ -130,7 +130,7 @@ namespace Rentadex.BelriTia.Revit
             converters["deg"] = new RevitUnitConversion(DisplayUnitType.DUT_DEGREES_AND_MINUTES, 1, 0);
             converters["1/s"] = new RevitUnitConversion(DisplayUnitType.DUT_CYCLES_PER_SECOND, 1, 0);
             converters["1/min"] = new RevitUnitConversion(DisplayUnitType.DUT_CYCLES_PER_SECOND, 0.016666666666666666666666666666667, 0);
-            converters["U/min"] = new RevitUnitConversion(DisplayUnitType.DUT_CYCLES_PER_SECOND, 0.016666666666666666666666666666667, 0);
+            converters["u/min"] = new RevitUnitConversion(DisplayUnitType.DUT_CYCLES_PER_SECOND, 0.016666666666666666666666666666667, 0);
             converters["1/h"] = new RevitUnitConversion(DisplayUnitType.DUT_CYCLES_PER_SECOND, 0.00027777777777777777777777777777778, 0);
             converters["sec-1"] = new RevitUnitConversion(DisplayUnitType.DUT_CYCLES_PER_SECOND, 1, 0);
             converters["cp"] = new RevitUnitConversion(DisplayUnitType.DUT_CENTIPOISES, 1, 0);

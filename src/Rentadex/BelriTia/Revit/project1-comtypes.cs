@@ -36,6 +36,9 @@ namespace Rentadex.BelriTia.Revit
     }
     public abstract class RevitSelectionQueryCallbackNet : ContextObject {
         protected RevitScriptingRootNet pScriptingRoot;
+        protected RevitSelectionQueryCallbackNet(RevitScriptingRootNet scriptingRoot) : base(scriptingRoot.Helper) {
+            pScriptingRoot = scriptingRoot;
+        }
         public abstract string Execute(System.IntPtr pQuery, System.IntPtr pUserData);
     }
 }

@@ -1,0 +1,22 @@
+namespace Rentadex.BelriTia.Revit
+{
+    public class ParametricContext
+    {
+    }
+
+    public class RevitApplicationWindowNet
+    {
+    }
+
+    public class RevitDocumentWindowNet
+    {
+    }
+
+    public class RevitModelRepresentationNet
+    {
+    }
+
+    public class RevitModelDefinitionNet
+    {
+    }
+}

@@ -1,0 +1,51 @@
+// Stand-in for the host program's API (not the real thing): element collection by class.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Autodesk.Revit.DB
+{
+    public class ElementClassFilter
+    {
+        public ElementClassFilter(Type type) { Type = type; }
+        internal Type Type { get; }
+    }
+
+    public class FilteredElementCollector : IEnumerable<Element>
+    {
+        readonly Document m_document;
+        readonly List<Type> m_classes = new List<Type>();
+
+        public FilteredElementCollector(Document document) { m_document = document; }
+
+        public FilteredElementCollector OfClass(Type type) => WherePasses(new ElementClassFilter(type));
+
+        public FilteredElementCollector WherePasses(ElementClassFilter filter)
+        {
+            m_classes.Add(filter.Type);
+            return this;
+        }
+
+        public IList<Element> ToElements() => this.ToList();
+        public Element FirstElement() => this.FirstOrDefault();
+        public FilteredElementIterator GetElementIterator() => new FilteredElementIterator(ToElements());
+
+        public IEnumerator<Element> GetEnumerator() => m_document.Elements.Where(e => m_classes.All(t => t.IsInstanceOfType(e))).ToList().GetEnumerator();
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+    }
+
+    public class FilteredElementIterator : IEnumerator<Element>
+    {
+        readonly IList<Element> m_elements;
+        int m_index = -1;
+
+        internal FilteredElementIterator(IList<Element> elements) { m_elements = elements; }
+
+        public Element Current => m_index >= 0 && m_index < m_elements.Count ? m_elements[m_index] : null;
+        object IEnumerator.Current => Current;
+        public bool MoveNext() => ++m_index < m_elements.Count;
+        public void Reset() => m_index = -1;
+        public void Dispose() { }
+    }
+}
