@@ -27,9 +27,9 @@ namespace Rentadex.BelriTia.Revit.Tests
 
         public void Dispose() => Directory.Delete(m_folder, true);
 
-        string Export(string format)
+        string Export(string format, string name = "out")
         {
-            string path = Path.Combine(m_folder, "out." + format.ToLowerInvariant());
+            string path = Path.Combine(m_folder, name + "." + format.ToLowerInvariant());
             Assert.True(RevitExportUtils.ExportFile(m_document, format, path, new Dictionary<string, string> { { "Lod", "1" }, { "HiddenLines", "0" } }));
             return File.ReadAllText(path);
         }
@@ -70,14 +70,16 @@ namespace Rentadex.BelriTia.Revit.Tests
         }
 
         [Fact]
-        public void Iges_HasFixedRecordsAndRightCounts()
+        public void Iges_HasFixedRecordsAndRightCounts_EvenWithALongFileName()
         {
-            string[] lines = Export("IGES").Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
+            const string name = "Prisms_with_a_rather_long_family_type_name_exported_for_the_catalogue_0";
+            string[] lines = Export("IGES", name).Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
             Assert.All(lines, l => Assert.Equal(80, l.Length));
             string letters = new string(lines.Select(l => l[72]).ToArray());
             Assert.Matches("^S+G+D+P+T$", letters);
             string counts = string.Concat("SGDP".Select(c => c + letters.Count(l => l == c).ToString("D7")));
             Assert.Equal(counts, lines.Last().Substring(0, 32));
+            Assert.Contains("76H" + name + ".iges,", string.Concat(lines.Where(l => l[72] == 'G').Select(l => l.Substring(0, 72))));
             string[] directory = lines.Where(l => l[72] == 'D').ToArray();
             Assert.Equal(2, directory.Where((l, i) => i % 2 == 0 && l.Substring(0, 8).Trim() == "402").Count());
             Assert.Equal(24, directory.Where((l, i) => i % 2 == 0 && l.Substring(0, 8).Trim() == "108").Count());

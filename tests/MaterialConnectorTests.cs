@@ -59,11 +59,11 @@ public unsafe class MaterialConnectorTests : IDisposable
     [Fact]
     public void Converter_TurnsUnitValuesIntoInternalValues_AndPassesOthers()
     {
-        IValueConverter converter = RevitMaterialUtils.CreateMaterialValueConverter("Rentadex.BelriTia.Revit.RevitUnitValueConverter(kg/m3);x(y)");
+        IValueConverter converter = RevitMaterialUtils.CreateMaterialValueConverter("Rentadex.BelriTia.Revit.RevitUnitValueConverter(W/m K);x(y)");
         string density = (7850 * Math.Pow(0.3048, 3)).ToString(CultureInfo.InvariantCulture);
 
         Assert.Equal(density, converter.Convert(m_document, "7850 kg/m3"));
-        Assert.Equal(density, converter.Convert(m_document, "7850"));
+        Assert.Equal((0.5 / 0.3048).ToString(CultureInfo.InvariantCulture), converter.Convert(m_document, "0.5"));
         Assert.Equal("Stahl", converter.Convert(m_document, "Stahl"));
         Assert.Equal("7850", RevitMaterialUtils.CreateMaterialValueConverter("Rentadex.BelriTia.Revit.RevitUnitValueConverter()").Convert(m_document, "7850"));
     }

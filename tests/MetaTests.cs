@@ -71,11 +71,11 @@ namespace Rentadex.BelriTia.Revit.Tests
         }
 
         [Fact]
-        public void FamilyParameter_FromAttributeRecord_IsAddedAndSetInItsUnits_MIdentToo()
+        public void FamilyParameter_FromAttributeRecord_IsAddedAndSetInItsUnits_InOtherWithoutAGroup_MIdentToo()
         {
             Document document = FamilyWithType();
             FamilyType type = document.FamilyManager.CurrentType;
-            var attribute = Record<mExtAttrBaseC>(new RevitMetaAttribute { Name = "Breite", Description = "Breite des Teils", Value = "250", Group = "PG_GEOMETRY", Units = "mm" });
+            var attribute = Record<mExtAttrBaseC>(new RevitMetaAttribute { Name = "Breite", Description = "Breite des Teils", Value = "250", Units = "mm" });
 
             FamilyParameter parameter = m_plugin.AddFamilyParameter(document, attribute, false);
             Assert.Same(parameter, m_plugin.AddFamilyParameter(document, attribute, false));
@@ -84,7 +84,7 @@ namespace Rentadex.BelriTia.Revit.Tests
             m_plugin.SetMIdentParameter(document, type, "M-4711");
 
             Assert.Equal(ParameterType.Length, parameter.Definition.ParameterType);
-            Assert.Equal(BuiltInParameterGroup.PG_GEOMETRY, parameter.Definition.ParameterGroup);
+            Assert.Equal(BuiltInParameterGroup.INVALID, parameter.Definition.ParameterGroup);
             Assert.Equal(250 / 304.8, type.AsDouble(parameter).Value, 9);
             FamilyParameter mIdent = RevitParameterUtils.GetFamilyParameter(document, document.OwnerFamily, "MIdent");
             Assert.Equal(ParameterType.Text, mIdent.Definition.ParameterType);
@@ -189,6 +189,15 @@ namespace Rentadex.BelriTia.Revit.Tests
             Assert.Null(context.References["XReference"].Item2);
             Assert.Equal("Ref. Level", context.AttachmentPlane.Name);
             Assert.True(context.PlacementTransform.Origin.IsAlmostEqualTo(XYZ.Zero));
+        }
+
+        [Fact]
+        public void BuilderData_IsNullWhenTheContainerCanNeitherBeOpenedNorCreated()
+        {
+            var document = Record<m3dDocumentC>(new Dictionary<string, string> { { "TemplatePath", m_folder }, { "PoolPath", m_folder },
+                { "TempPath", Path.Combine(m_folder, "Temp") } });
+
+            Assert.Null(m_plugin.CreateBuilderData(document));
         }
 
         class ProbeBuilder : StaticModelBuilder

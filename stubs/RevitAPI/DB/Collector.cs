@@ -15,15 +15,28 @@ namespace Autodesk.Revit.DB
     public class FilteredElementCollector : IEnumerable<Element>
     {
         readonly Document m_document;
-        readonly List<Type> m_classes = new List<Type>();
+        readonly List<Func<Element, bool>> m_filters = new List<Func<Element, bool>>();
 
         public FilteredElementCollector(Document document) { m_document = document; }
+
+        // A view's elements: those it shows.
+        public FilteredElementCollector(Document document, ElementId viewId) : this(document)
+        {
+            m_filters.Add(((View)document.GetElement(viewId)).Shows);
+        }
 
         public FilteredElementCollector OfClass(Type type) => WherePasses(new ElementClassFilter(type));
 
         public FilteredElementCollector WherePasses(ElementClassFilter filter)
         {
-            m_classes.Add(filter.Type);
+            m_filters.Add(filter.Type.IsInstanceOfType);
+            return this;
+        }
+
+        // The stand-in's only element types are family symbols.
+        public FilteredElementCollector WhereElementIsNotElementType()
+        {
+            m_filters.Add(e => !(e is FamilySymbol));
             return this;
         }
 
@@ -31,7 +44,7 @@ namespace Autodesk.Revit.DB
         public Element FirstElement() => this.FirstOrDefault();
         public FilteredElementIterator GetElementIterator() => new FilteredElementIterator(ToElements());
 
-        public IEnumerator<Element> GetEnumerator() => m_document.Elements.Where(e => m_classes.All(t => t.IsInstanceOfType(e))).ToList().GetEnumerator();
+        public IEnumerator<Element> GetEnumerator() => m_document.Elements.Where(e => m_filters.All(f => f(e))).ToList().GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 

@@ -218,29 +218,26 @@ namespace Rentadex.BelriTia.Revit
             List<List<XYZ[]>> solids = new List<List<XYZ[]>>();
             Options options = new Options();
             options.View = view3d;
-            foreach (Type elementClass in new[] { typeof(Extrusion), typeof(ImportInstance) })
+            foreach (Element element in new FilteredElementCollector(rDocument, view3d.Id).WhereElementIsNotElementType().ToElements())
             {
-                foreach (Element element in new FilteredElementCollector(rDocument).OfClass(elementClass).ToElements())
+                GeometryElement geometry = element.get_Geometry(options);
+                if (geometry == null)
                 {
-                    GeometryElement geometry = element.get_Geometry(options);
-                    if (geometry == null)
+                    continue;
+                }
+                foreach (Solid solid in geometry.OfType<Solid>())
+                {
+                    List<XYZ[]> triangles = new List<XYZ[]>();
+                    foreach (Face face in solid.Faces)
                     {
-                        continue;
-                    }
-                    foreach (Solid solid in geometry.OfType<Solid>())
-                    {
-                        List<XYZ[]> triangles = new List<XYZ[]>();
-                        foreach (Face face in solid.Faces)
+                        Mesh mesh = face.Triangulate();
+                        for (int i = 0; i < mesh.NumTriangles; i++)
                         {
-                            Mesh mesh = face.Triangulate();
-                            for (int i = 0; i < mesh.NumTriangles; i++)
-                            {
-                                MeshTriangle triangle = mesh.get_Triangle(i);
-                                triangles.Add(new[] { triangle.get_Vertex(0), triangle.get_Vertex(1), triangle.get_Vertex(2) });
-                            }
+                            MeshTriangle triangle = mesh.get_Triangle(i);
+                            triangles.Add(new[] { triangle.get_Vertex(0), triangle.get_Vertex(1), triangle.get_Vertex(2) });
                         }
-                        solids.Add(triangles);
                     }
+                    solids.Add(triangles);
                 }
             }
             view3d.EnableTemporaryViewPropertiesMode(ElementId.InvalidElementId);
@@ -287,8 +284,16 @@ namespace Rentadex.BelriTia.Revit
             for (int i = 0; i < list.Count; i++)
             {
                 string token = list[i] + (i == list.Count - 1 ? ";" : ",");
-                if (lines[lines.Count - 1].Length + token.Length > width)
+                if (lines[lines.Count - 1].Length + token.Length > width && token.Length <= width)
                 {
+                    lines.Add("");
+                }
+                // a parameter longer than a record fills the room left and goes on over the next records
+                while (lines[lines.Count - 1].Length + token.Length > width)
+                {
+                    int room = width - lines[lines.Count - 1].Length;
+                    lines[lines.Count - 1] += token.Substring(0, room);
+                    token = token.Substring(room);
                     lines.Add("");
                 }
                 lines[lines.Count - 1] += token;

@@ -56,9 +56,14 @@ namespace Rentadex.BelriTia.Revit
             return GetAttribute(mParameter).Value;
         }
 
+        /// <summary>
+        /// Returns the group of an attribute; without one, or where it names no BuiltInParameterGroup, INVALID (Other)
+        /// </summary>
         public static unsafe string GetFamilyParameterGroupName(mExtAttrBaseC* mParameter)
         {
-            return GetAttribute(mParameter).Group;
+            string group = GetAttribute(mParameter).Group;
+            BuiltInParameterGroup parameterGroup;
+            return Enum.TryParse(group, true, out parameterGroup) ? group : BuiltInParameterGroup.INVALID.ToString();
         }
 
         public static unsafe string GetFamilyParameterUnits(mExtAttrBaseC* mParameter)

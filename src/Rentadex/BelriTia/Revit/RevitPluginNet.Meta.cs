@@ -48,6 +48,10 @@ namespace Rentadex.BelriTia.Revit
         {
             StaticBuilderData context = this.CreateContextFromMetaDocument(document);
             context.ContainerDocument = this.OpenOrCreateFamilyDocument(context.ContainerFileDirectory, context.ContainerFileName, context.TemplateDirectory, context.ContainerTemplateName);
+            if (context.ContainerDocument == null)
+            {
+                return null;
+            }
 
             context.References = new Dictionary<String, Tuple<String, ReferencePlane, int>>();
             foreach (String referenceKey in new String[] { "XReference", "YReference", "ZReference" })

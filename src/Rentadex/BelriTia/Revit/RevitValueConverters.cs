@@ -22,7 +22,7 @@ namespace Rentadex.BelriTia.Revit
             string number = RevitUnitUtils.ExtractValueFromString(orgValue);
             if (unit.Length == 0)
             {
-                unit = RevitUnitUtils.ExtractUnitFromString(number + " " + m_unitSymbol);
+                unit = m_unitSymbol;
             }
 
             double value;
