@@ -10,29 +10,18 @@ namespace Autodesk.Revit.DB
 
     public enum FlowDirectionType { Bidirectional, In, Out }
 
-    // Sits at the centre of a planar face and points along its normal.
+    // Placed on a planar face; points along its normal.
     public class ConnectorElement : Element
     {
-        private readonly XYZ m_origin;
         private XYZ m_direction;
 
         private ConnectorElement(Document document, Reference face) : base(document)
         {
             PlanarFace planarFace = face?.Face as PlanarFace;
             if (planarFace == null) throw new ArgumentException("The reference is not a planar face.");
-            m_origin = planarFace.Origin;
             m_direction = planarFace.Normal;
             AddBuiltInParameter(BuiltInParameter.RBS_CONNECTOR_DESCRIPTION, StorageType.String, UnitType.UT_Undefined);
             AddBuiltInParameter(BuiltInParameter.CONNECTOR_UTILITY_PARAM, StorageType.Integer, UnitType.UT_Undefined);
-        }
-
-        public Transform CoordinateSystem
-        {
-            get
-            {
-                XYZ x = Math.Abs(m_direction.Z) < 0.9 ? XYZ.BasisZ.CrossProduct(m_direction).Normalize() : XYZ.BasisX.CrossProduct(m_direction).Normalize();
-                return new Transform { Origin = m_origin, BasisX = x, BasisY = m_direction.CrossProduct(x), BasisZ = m_direction };
-            }
         }
 
         public void FlipDirection() { m_direction = m_direction.Negate(); }
@@ -54,7 +43,6 @@ namespace Autodesk.Revit.DB
         {
             ConnectorElement c = new ConnectorElement(document, face);
             c.AddBuiltInParameter(BuiltInParameter.RBS_DUCT_FLOW_DIRECTION_PARAM, StorageType.Integer, UnitType.UT_Undefined);
-            c.AddBuiltInParameter(BuiltInParameter.RBS_DUCT_FLOW_PARAM, StorageType.Double, UnitType.UT_HVAC_Airflow);
             c.AddBuiltInParameter(BuiltInParameter.RBS_DUCT_SYSTEM_TYPE_PARAM, StorageType.Integer, UnitType.UT_Undefined).Set((int)systemType);
             return profileType == ConnectorProfileType.Round ? c.Round() : c.Rectangular();
         }

@@ -33,7 +33,6 @@ namespace Autodesk.Revit.DB
         public Family OwnerFamily { get; }
         public Settings Settings { get; } = new Settings();
         public string PathName { get; internal set; } = "";
-        public string Title => PathName == "" ? (IsFamilyDocument ? "Family1" : "Project1") : Path.GetFileNameWithoutExtension(PathName);
         internal IEnumerable<Element> Elements => m_elements;
         internal Transaction OpenTransaction { get; set; }
 

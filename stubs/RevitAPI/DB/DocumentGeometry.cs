@@ -56,7 +56,7 @@ namespace Autodesk.Revit.DB
                 foreach (View view in exported)
                     foreach (Element element in Elements.ToList())
                     {
-                        GeometryElement geometry = element.get_Geometry(new Options { View = view, DetailLevel = view.DetailLevel });
+                        GeometryElement geometry = element.get_Geometry(new Options { View = view });
                         if (geometry == null) continue;
                         foreach (Solid solid in geometry.OfType<Solid>())
                         {

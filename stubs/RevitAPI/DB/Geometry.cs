@@ -26,7 +26,6 @@ namespace Autodesk.Revit.DB
     {
         public bool ComputeReferences { get; set; }
         public View View { get; set; }
-        public ViewDetailLevel DetailLevel { get; set; }
     }
 
     public class Reference
@@ -147,12 +146,9 @@ namespace Autodesk.Revit.DB
         internal PlanarFace(XYZ normal, IEnumerable<XYZ[]> triangles, Element owner) : base(triangles, owner)
         {
             Normal = normal;
-            List<XYZ> points = m_triangles.SelectMany(t => t).ToList();
-            Origin = points.Aggregate(XYZ.Zero, (s, p) => s.Add(p)).Divide(points.Count);
         }
 
         public XYZ Normal { get; }
-        public XYZ Origin { get; }
     }
 
     public class Mesh : GeometryObject

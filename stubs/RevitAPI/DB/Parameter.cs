@@ -22,12 +22,10 @@ namespace Autodesk.Revit.DB
         public Definition Definition { get; }
         public StorageType StorageType => Definition.StorageType;
         public bool IsReadOnly { get; }
-        public bool HasValue => Value != null;
 
         public double AsDouble() => Value is double d ? d : 0;
         public int AsInteger() => Value is int i ? i : 0;
         public string AsString() => Value as string;
-        public ElementId AsElementId() => Value as ElementId ?? ElementId.InvalidElementId;
         public string AsValueString() => Definition.Format(Element.Document, Value);
 
         public bool Set(double value) => Store(StorageType.Double, value);
@@ -172,7 +170,6 @@ namespace Autodesk.Revit.DB
     {
         internal DefinitionFile(string fileName)
         {
-            Filename = fileName;
             var headers = new Dictionary<string, string[]>();
             var groups = new Dictionary<string, DefinitionGroup>();
             foreach (string line in File.ReadAllLines(fileName))
@@ -210,7 +207,6 @@ namespace Autodesk.Revit.DB
             return ParameterType.Invalid;
         }
 
-        public string Filename { get; }
         public DefinitionGroups Groups { get; } = new DefinitionGroups();
     }
 }

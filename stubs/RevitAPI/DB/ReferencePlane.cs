@@ -10,7 +10,6 @@ namespace Autodesk.Revit.DB
         }
 
         public Plane Plane { get; }
-        public XYZ Normal => Plane.Normal;
         public Reference Reference => new Reference(this);
     }
 }

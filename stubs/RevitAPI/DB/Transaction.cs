@@ -30,12 +30,10 @@ namespace Autodesk.Revit.DB
     public class FailureHandlingOptions
     {
         IFailuresPreprocessor m_preprocessor;
-        bool m_clearAfterRollback;
 
         public FailureHandlingOptions SetFailuresPreprocessor(IFailuresPreprocessor preprocessor) { m_preprocessor = preprocessor; return this; }
         public IFailuresPreprocessor GetFailuresPreprocessor() => m_preprocessor;
-        public FailureHandlingOptions SetClearAfterRollback(bool clear) { m_clearAfterRollback = clear; return this; }
-        public bool GetClearAfterRollback() => m_clearAfterRollback;
+        public FailureHandlingOptions SetClearAfterRollback(bool clear) { return this; }
     }
 
     /// <summary>Changes between Start and RollBack are undone; Commit runs the failures preprocessor.</summary>
@@ -56,7 +54,6 @@ namespace Autodesk.Revit.DB
 
         public void SetName(string name) => m_name = name;
         public string GetName() => m_name;
-        public TransactionStatus GetStatus() => m_status;
         public FailureHandlingOptions GetFailureHandlingOptions() => m_options;
         public void SetFailureHandlingOptions(FailureHandlingOptions options) => m_options = options;
 

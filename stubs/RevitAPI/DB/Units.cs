@@ -31,7 +31,7 @@ namespace Autodesk.Revit.DB
         DUT_KILOGRAMS_MASS, DUT_TONNES_MASS, DUT_POUNDS_MASS, DUT_SECONDS, DUT_MINUTES, DUT_HOURS, DUT_MILLISECONDS,
         DUT_CELSIUS, DUT_FAHRENHEIT, DUT_KELVIN, DUT_INV_CELSIUS,
         DUT_NEWTONS, DUT_JOULES, DUT_NEWTON_METERS, DUT_KILOCALORIES, DUT_HORSEPOWER, DUT_WATTS, DUT_KILOWATTS,
-        DUT_PASCALS, DUT_KILOPASCALS, DUT_MEGAPASCALS, DUT_BARS, DUT_NEWTONS_PER_SQUARE_METER, DUT_KILOGRAMS_MASS_PER_SQUARE_METER,
+        DUT_PASCALS, DUT_KILOPASCALS, DUT_MEGAPASCALS, DUT_BARS, DUT_NEWTONS_PER_SQUARE_METER,
         DUT_METERS_PER_SECOND, DUT_KILOMETERS_PER_HOUR, DUT_CUBIC_METERS_PER_SECOND, DUT_LITERS_PER_SECOND, DUT_CUBIC_METERS_PER_HOUR,
         DUT_CYCLES_PER_SECOND, DUT_CENTIPOISES, DUT_AMPERES, DUT_VOLTS, DUT_KILOGRAMS_PER_CUBIC_METER, DUT_OHM_METERS,
         DUT_JOULES_PER_GRAM_CELSIUS, DUT_NANOGRAMS_PER_PASCAL_SECOND_SQUARE_METER, DUT_WATTS_PER_METER_KELVIN
@@ -80,7 +80,7 @@ namespace Autodesk.Revit.DB
             D(DisplayUnitType.DUT_KILOWATTS, 1000 * M2, "kW");
             D(DisplayUnitType.DUT_PASCALS, 1 / M, "Pa"); D(DisplayUnitType.DUT_KILOPASCALS, 1e3 / M, "kPa");
             D(DisplayUnitType.DUT_MEGAPASCALS, 1e6 / M, "MPa"); D(DisplayUnitType.DUT_BARS, 1e5 / M, "bar");
-            D(DisplayUnitType.DUT_NEWTONS_PER_SQUARE_METER, 1 / M, "N/m²"); D(DisplayUnitType.DUT_KILOGRAMS_MASS_PER_SQUARE_METER, 1 / M2, "kg/m²");
+            D(DisplayUnitType.DUT_NEWTONS_PER_SQUARE_METER, 1 / M, "N/m²");
             D(DisplayUnitType.DUT_METERS_PER_SECOND, M, "m/s"); D(DisplayUnitType.DUT_KILOMETERS_PER_HOUR, M / 3.6, "km/h");
             D(DisplayUnitType.DUT_CUBIC_METERS_PER_SECOND, M3, "m³/s"); D(DisplayUnitType.DUT_LITERS_PER_SECOND, M3 / 1e3, "L/s");
             D(DisplayUnitType.DUT_CUBIC_METERS_PER_HOUR, M3 / 3600, "m³/h");
@@ -177,8 +177,6 @@ namespace Autodesk.Revit.DB
             }
             return o;
         }
-
-        public void SetFormatOptions(UnitType unitType, FormatOptions options) => m_options[unitType] = options;
     }
 
     public static class UnitFormatUtils

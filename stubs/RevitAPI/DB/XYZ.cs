@@ -15,7 +15,6 @@ namespace Autodesk.Revit.DB
         public static XYZ BasisY => new XYZ(0, 1, 0);
         public static XYZ BasisZ => new XYZ(0, 0, 1);
         public double GetLength() => Math.Sqrt(DotProduct(this));
-        public double DistanceTo(XYZ p) => Subtract(p).GetLength();
         public XYZ Normalize() { double l = GetLength(); return l == 0 ? Zero : Divide(l); }
         public double DotProduct(XYZ v) => X * v.X + Y * v.Y + Z * v.Z;
         public XYZ CrossProduct(XYZ v) => new XYZ(Y * v.Z - Z * v.Y, Z * v.X - X * v.Z, X * v.Y - Y * v.X);
@@ -55,19 +54,6 @@ namespace Autodesk.Revit.DB
         public XYZ OfPoint(XYZ p) => Origin + OfVector(p);
         public Transform Multiply(Transform r) => new Transform { BasisX = OfVector(r.BasisX), BasisY = OfVector(r.BasisY), BasisZ = OfVector(r.BasisZ), Origin = OfPoint(r.Origin) };
         public static Transform operator *(Transform a, Transform b) => a.Multiply(b);
-        public double Determinant => BasisX.DotProduct(BasisY.CrossProduct(BasisZ));
-        public Transform Inverse
-        {
-            get
-            {
-                double d = Determinant;
-                // rows of the inverse are the cross products of the columns divided by the determinant
-                XYZ r0 = BasisY.CrossProduct(BasisZ) / d, r1 = BasisZ.CrossProduct(BasisX) / d, r2 = BasisX.CrossProduct(BasisY) / d;
-                var t = new Transform { BasisX = new XYZ(r0.X, r1.X, r2.X), BasisY = new XYZ(r0.Y, r1.Y, r2.Y), BasisZ = new XYZ(r0.Z, r1.Z, r2.Z) };
-                t.Origin = -t.OfVector(Origin);
-                return t;
-            }
-        }
     }
 
     public class Plane
@@ -101,12 +87,10 @@ namespace Autodesk.Revit.DB
     public class Line : Curve
     {
         XYZ m_origin, m_direction, m_end;
-        bool m_bound;
-        public static Line CreateBound(XYZ p0, XYZ p1) => new Line { m_origin = p0, m_end = p1, m_direction = (p1 - p0).Normalize(), m_bound = true };
+        public static Line CreateBound(XYZ p0, XYZ p1) => new Line { m_origin = p0, m_end = p1, m_direction = (p1 - p0).Normalize() };
         public static Line CreateUnbound(XYZ origin, XYZ direction) => new Line { m_origin = origin, m_end = origin + direction, m_direction = direction.Normalize() };
         public XYZ Origin => m_origin;
         public XYZ Direction => m_direction;
-        public double Length => m_bound ? m_end.DistanceTo(m_origin) : double.PositiveInfinity;
         public override XYZ GetEndPoint(int index) => index == 0 ? m_origin : m_end;
     }
 
