@@ -18,6 +18,7 @@ public class ConvertTests : IDisposable
     public void Dispose()
     {
         m_plugin.UI_Application = null;
+        m_plugin.ExportTargetPath = null;
         Directory.Delete(m_root, true);
     }
 
@@ -27,9 +28,8 @@ public class ConvertTests : IDisposable
         string source = Path.Combine(m_root, "source"), target = Path.Combine(m_root, "target");
         Family(Path.Combine(source, "Door A.rfa"), "Type 1", "Type 2");
         Family(Path.Combine(source, "Sub", "Window.rfa"), "Small", "Large");
-        m_plugin.UI_Application = new UIApplication(m_app);
 
-        List<String> seen = Drive<DirectoryConvertDialog>(() => m_plugin.BimObjectsDirectoryConvert(target, new Dictionary<String, String[]>()),
+        List<String> seen = Drive<DirectoryConvertDialog>(() => Press(new RevitUICommandExecute0(), new UIApplication(m_app), target),
             d => { d.SourceDirectory = source; d.LevelOfDetail = 1; d.DialogResult = DialogResult.OK; });
 
         Assert.Equal(new[] { "BelriTia" }, seen);
@@ -50,9 +50,8 @@ public class ConvertTests : IDisposable
     {
         string source = Path.Combine(m_root, "source"), target = Path.Combine(m_root, "target");
         Family(Path.Combine(source, "F.rfa"), "T");
-        m_plugin.UI_Application = new UIApplication(m_app);
 
-        List<String> seen = Drive<DirectoryConvertDialog>(() => m_plugin.PartCloudDirectoryConvert(target, new Dictionary<String, String[]>()),
+        List<String> seen = Drive<DirectoryConvertDialog>(() => Press(new RevitUICommandExecute2(), new UIApplication(m_app), target),
             d => { d.SourceDirectory = Path.Combine(m_root, "missing"); d.DialogResult = DialogResult.OK; },
             d => { d.SourceDirectory = source; d.DialogResult = DialogResult.OK; });
 
@@ -80,9 +79,8 @@ public class ConvertTests : IDisposable
         string target = Path.Combine(m_root, "target");
         UIApplication ui = new UIApplication(m_app);
         ui.OpenAndActivateDocument(Family(Path.Combine(m_root, "F.rfa"), "A", "B"));
-        m_plugin.UI_Application = ui;
 
-        List<String> seen = Drive<SessionConvertDialog>(() => m_plugin.BimObjectsSessionConvert(target, new Dictionary<String, String[]>()),
+        List<String> seen = Drive<SessionConvertDialog>(() => Press(new RevitUICommandExecute1(), ui, target),
             d => { d.LevelOfDetail = 2; d.DialogResult = DialogResult.OK; });
 
         Assert.Equal(new[] { "BelriTia" }, seen);
@@ -98,12 +96,19 @@ public class ConvertTests : IDisposable
         Directory.CreateDirectory(m_root);
         File.WriteAllText(project, "<Project/>");
         ui.OpenAndActivateDocument(project);
-        m_plugin.UI_Application = ui;
 
-        List<String> seen = Drive<SessionConvertDialog>(() => m_plugin.PartCloudSessionConvert(target, new Dictionary<String, String[]>()));
+        List<String> seen = Drive<SessionConvertDialog>(() => Press(new RevitUICommandExecute3(), ui, target));
 
         Assert.Equal(new[] { "message" }, seen);
         Assert.False(Directory.Exists(target));
+    }
+
+    // Presses a button as Revit does: its command class runs with the host's application; the converts write into ExportTargetPath.
+    void Press(IExternalCommand command, UIApplication application, string target)
+    {
+        m_plugin.ExportTargetPath = target;
+        string message = "";
+        Assert.Equal(Result.Succeeded, command.Execute(new ExternalCommandData(application), ref message, new ElementSet()));
     }
 
     // A family file with a "Width" and an "MIdent" parameter (the ini's BatchConvert IgnoreAttributes) and the given types.

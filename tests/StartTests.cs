@@ -12,6 +12,28 @@ public class RevitPluginNetCollection
 {
 }
 
+public static class TestRun
+{
+    // Where TEMP is unset the run sets it, as Windows always does and the host stand-in does.
+    [System.Runtime.CompilerServices.ModuleInitializer]
+    internal static void SetTemp()
+    {
+        if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("TEMP")))
+        {
+            Environment.SetEnvironmentVariable("TEMP", Path.GetTempPath().TrimEnd('/'));
+        }
+    }
+}
+
+namespace System.Runtime.CompilerServices
+{
+    // net48 lacks the attribute; the compiler needs only its name.
+    [AttributeUsage(AttributeTargets.Method)]
+    internal sealed class ModuleInitializerAttribute : Attribute
+    {
+    }
+}
+
 [Collection("RevitPluginNet")]
 public class StartTests : IDisposable
 {
@@ -93,6 +115,7 @@ public class StartTests : IDisposable
 
         Assert.Equal(Result.Succeeded, new RevitUICommandExecute4().Execute(new ExternalCommandData(uiApplication), ref message, new ElementSet()));
 
+        Assert.Equal(Path.Combine(Environment.GetEnvironmentVariable("TEMP"), "Rentadex", "Revit2015_64", "GeoSearch.sat"), fileName);
         string[] lines = File.ReadAllLines(fileName);
         Assert.Equal(1, lines.Count(l => l == "solid"));
         Assert.Equal(12, lines.Count(l => l.StartsWith("tri ")));
