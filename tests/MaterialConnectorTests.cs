@@ -89,6 +89,9 @@ public unsafe class MaterialConnectorTests : IDisposable
         Assert.Equal("10,20,30", RevitMaterialUtils.GetMaterialProperty(material, "Color"));
         Assert.Equal("7", RevitMaterialUtils.GetMaterialProperty(material, "CutPatternId"));
         Assert.False(RevitMaterialUtils.SetMaterialProperty(material, "NoSuchProperty", "1"));
+        Assert.True(RevitMaterialUtils.SetMaterialProperty(material, "Transparency", "40"));
+        Assert.False(RevitMaterialUtils.SetMaterialProperty(material, "Transparency", "halb"));
+        Assert.Equal(40, material.Transparency);
 
         AppearanceAssetElement appearance = RevitMaterialUtils.CreateAppearanceAssetElement(m_document, "Sichtbeton", "Concrete");
         PropertySetElement thermal = RevitMaterialUtils.CreateThermalAssetElement(m_document, "Beton thermisch", "Solid");
@@ -122,7 +125,7 @@ public unsafe class MaterialConnectorTests : IDisposable
         Assert.Equal(1 / 0.3048, pipe.get_Parameter(BuiltInParameter.CONNECTOR_RADIUS).AsDouble(), 9);
         Assert.True(RevitConnectorUtils.SetConnectorParameter(m_document, pipe, "CONNECTOR_RADIUS", "System.Double", "152.4", ""));
         Assert.Equal(0.5, pipe.get_Parameter(BuiltInParameter.CONNECTOR_RADIUS).AsDouble(), 9);
-        Assert.True(RevitConnectorUtils.SetConnectorParameter(m_document, pipe, "RBS_PIPE_SYSTEM_TYPE_PARAM", typeof(PipeSystemType).AssemblyQualifiedName, "domestic cold water", ""));
+        Assert.True(RevitConnectorUtils.SetConnectorParameter(m_document, pipe, "RBS_PIPE_SYSTEM_TYPE_PARAM", typeof(PipeSystemType).FullName, "domestic cold water", ""));
         Assert.Equal((int)PipeSystemType.DomesticColdWater, pipe.get_Parameter(BuiltInParameter.RBS_PIPE_SYSTEM_TYPE_PARAM).AsInteger());
 
         Assert.True(RevitConnectorUtils.FixConnectorHostToPlane(m_document, host, First<ReferencePlane>()));
@@ -144,6 +147,8 @@ public unsafe class MaterialConnectorTests : IDisposable
         Assert.Equal(0.25, pipe.get_Parameter(BuiltInParameter.CONNECTOR_RADIUS).AsDouble(), 9);
 
         new Builder(plugin).SetBuiltInParameterValue(pipe, "CONNECTOR_RADIUS", "System.Double", "152.4");
+        new Builder(plugin).SetBuiltInParameterValue(pipe, "RBS_PIPE_SYSTEM_TYPE_PARAM", typeof(PipeSystemType).FullName, "ReturnHydronic");
         Assert.Equal(0.5, pipe.get_Parameter(BuiltInParameter.CONNECTOR_RADIUS).AsDouble(), 9);
+        Assert.Equal((int)PipeSystemType.ReturnHydronic, pipe.get_Parameter(BuiltInParameter.RBS_PIPE_SYSTEM_TYPE_PARAM).AsInteger());
     }
 }

@@ -241,6 +241,7 @@ namespace Rentadex.BelriTia.Revit.Tests
             Assert.False(RevitParameterUtils.SetFamilyParameter(document, large, "Hoehe", "keine Zahl"));
             m_plugin.ActivateFamilyType(document, small);
             RevitParameterUtils.SetBuiltInParameterValueString(document, document.OwnerFamily, "FAMILY_CATEGORY", "OST_GenericModel");
+            Assert.Throws<ArgumentException>(() => RevitParameterUtils.SetBuiltInParameterValueString(document, document.OwnerFamily, "FAMILY_CATEGORY", "OST_Unbekannt"));
             m_plugin.SaveAndCloseDocument(document, Path.Combine(m_folder, "Ziel"), "Teil.rfa");
 
             Document reopened = m_application.OpenDocumentFile(Path.Combine(m_folder, "Ziel", "Teil.rfa"));
@@ -253,6 +254,7 @@ namespace Rentadex.BelriTia.Revit.Tests
             Assert.Equal(new[] { "Hoehe" }, RevitParameterUtils.GetFamilyParameterNames(reopened, family));
 
             string former = "";
+            Assert.Null(RevitParameterUtils.AddSharedFamilyParameter(m_application, reopened, family, Manufacturer, true));
             Assert.True(RevitParameterUtils.SetSharedParameterFile(m_application, SharedParameterFile(), ref former));
             Assert.NotNull(RevitParameterUtils.AddSharedFamilyParameter(m_application, reopened, family, Manufacturer, true));
             Assert.Null(RevitParameterUtils.AddSharedFamilyParameter(m_application, reopened, family, Guid.NewGuid().ToString(), true));
@@ -263,6 +265,17 @@ namespace Rentadex.BelriTia.Revit.Tests
             Assert.True(RevitParameterUtils.RemoveFamilyParameter(reopened, family, "Hoehe"));
             Assert.False(RevitParameterUtils.HasSharedParameter(reopened, family, Manufacturer) || RevitParameterUtils.HasFamilyParameter(reopened, family, "Hoehe"));
             Assert.False(RevitParameterUtils.RemoveFamilyParameter(reopened, family, "Hoehe"));
+        }
+
+        [Fact]
+        public void DocumentLengthUnits_AreInchesFor25Point4_ElseMillimetres()
+        {
+            Document document = FamilyWithType();
+
+            m_plugin.SetDocumentLengthUnits(document, 25.4);
+            Assert.Equal(DisplayUnitType.DUT_DECIMAL_INCHES, document.GetUnits().GetFormatOptions(UnitType.UT_Length).DisplayUnits);
+            m_plugin.SetDocumentLengthUnits(document, 1);
+            Assert.Equal(DisplayUnitType.DUT_MILLIMETERS, document.GetUnits().GetFormatOptions(UnitType.UT_Length).DisplayUnits);
         }
 
         [Fact]

@@ -143,6 +143,11 @@ public class StartTests : IDisposable
         {
             return RevitUIApplication;
         }
+
+        public UIApplication Fail()
+        {
+            throw new InvalidOperationException("Kein Dokument");
+        }
     }
 
     [Fact]
@@ -154,5 +159,6 @@ public class StartTests : IDisposable
 
         Assert.Same(uiApplication, root.Helper.Invoke<UIApplication>(probe, "CurrentApplication"));
         Assert.Null(root.RevitUIApplication);
+        Assert.Equal("Kein Dokument", Assert.Throws<InvalidOperationException>(() => root.Helper.Invoke<UIApplication>(probe, "Fail")).Message);
     }
 }

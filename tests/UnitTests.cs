@@ -15,6 +15,18 @@ public class UnitTests
     }
 
     [Fact]
+    public void UnitsWithSpacesOrCapitals_AreFoundInTheTable()
+    {
+        // "kg/m s" is a viscosity, not seconds: 2 kg/(m*s) = 2000 cP = 2 * 0.3048 kg/(ft*s)
+        Assert.Equal("kg/m s", RevitUnitUtils.ExtractUnitFromString("2 kg/m s"));
+        Assert.Equal("2", RevitUnitUtils.ExtractValueFromString("2 kg/m s"));
+        Assert.Equal("m w.c.", RevitUnitUtils.ExtractUnitFromString("0.5 m w.c."));
+        Assert.Equal(2 * 0.3048, RevitUnitUtils.ConvertToInternalUnits("kg/m s", 2), 9);
+        Assert.Equal(1, RevitUnitUtils.ConvertToInternalUnits("U/min", 60), 9);
+        Assert.Equal(0.3048, RevitUnitUtils.ConvertToInternalUnits("kg/(m*s^2)", 1), 9);
+    }
+
+    [Fact]
     public void UnknownUnit_LeavesTextAndValueAsTheyAre()
     {
         Assert.False(RevitUnitUtils.HasUnitInString("5 furlong"));

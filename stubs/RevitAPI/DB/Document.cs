@@ -12,7 +12,7 @@ namespace Autodesk.Revit.DB
     public partial class Document : IDisposable
     {
         readonly List<Element> m_elements = new List<Element>();
-        readonly Units m_units = new Units();
+        Units m_units = new Units();
         int m_nextId = 1;
 
         internal Document(Application application, bool isFamilyDocument)
@@ -46,7 +46,9 @@ namespace Autodesk.Revit.DB
 
         public Element GetElement(ElementId id) => m_elements.FirstOrDefault(e => e.Id == id);
 
-        public Units GetUnits() => m_units;
+        /// <summary>A copy of the document's units, as the host gives; SetUnits writes one back.</summary>
+        public Units GetUnits() => m_units.Copy();
+        public void SetUnits(Units units) => m_units = units.Copy();
 
         // The state a transaction restores on rollback: the elements, their built-in parameter values and
         // categories, and the family manager's types, parameters and values.

@@ -54,6 +54,7 @@ namespace Autodesk.Revit.DB
 
         public void SetName(string name) => m_name = name;
         public string GetName() => m_name;
+        public TransactionStatus GetStatus() => m_status;
         public FailureHandlingOptions GetFailureHandlingOptions() => m_options;
         public void SetFailureHandlingOptions(FailureHandlingOptions options) => m_options = options;
 

@@ -175,7 +175,16 @@ namespace Autodesk.Revit.DB
                 if (!s_defaults.TryGetValue(unitType, out d)) throw new ArgumentException("Unit type has no display units: " + unitType);
                 o = m_options[unitType] = new FormatOptions(d);
             }
-            return o;
+            return new FormatOptions(o.DisplayUnits) { UnitSymbol = o.UnitSymbol, Accuracy = o.Accuracy };
+        }
+
+        public void SetFormatOptions(UnitType unitType, FormatOptions options) => m_options[unitType] = options;
+
+        internal Units Copy()
+        {
+            Units copy = new Units();
+            foreach (var o in m_options) copy.m_options[o.Key] = o.Value;
+            return copy;
         }
     }
 

@@ -56,10 +56,17 @@ namespace Autodesk.Revit.UI
             return new ExternalEvent(handler);
         }
 
-        /// Runs the handler at once with the host's application (the real host queues it for its idle time).
+        /// Runs the handler at once with the host's application (the real host queues it for its idle time);
+        /// as there, what the handler throws stays with the host and does not reach the raiser.
         public void Raise()
         {
-            m_handler.Execute(UIApplication.Current);
+            try
+            {
+                m_handler.Execute(UIApplication.Current);
+            }
+            catch (System.Exception)
+            {
+            }
         }
     }
 }

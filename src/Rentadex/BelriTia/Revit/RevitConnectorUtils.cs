@@ -91,7 +91,7 @@ namespace Rentadex.BelriTia.Revit
 
                 BuiltInParameter lBuiltInParameter = (BuiltInParameter)Enum.Parse (typeof (BuiltInParameter), pParameterName);
                 Parameter lParam = rConnector.get_Parameter (lBuiltInParameter);
-                Type lParamType = Type.GetType (pParameterValueType);
+                Type lParamType = Type.GetType (pParameterValueType) ?? typeof (BuiltInParameter).Assembly.GetType (pParameterValueType);
 
                 if (lParam != null && !lParam.IsReadOnly)
                 {

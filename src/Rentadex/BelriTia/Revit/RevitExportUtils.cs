@@ -78,10 +78,10 @@ namespace Rentadex.BelriTia.Revit
         {
             // Every failure inside this block, including an unparsable option value, ends as a
             // false return instead of an exception.
+            View3D view3d = null;
             try
             {
                 // get a document3D to export
-                View3D view3d = null;
                 FilteredElementCollector collector = new FilteredElementCollector(rDocument);
                 collector.OfClass(typeof(View3D));
                 // Takes the first View3D the collector yields. A document without any 3D view
@@ -150,6 +150,8 @@ namespace Rentadex.BelriTia.Revit
             }
             catch (Exception e)
             {
+                if (view3d != null)
+                    view3d.EnableTemporaryViewPropertiesMode(ElementId.InvalidElementId);
                 return false;
             }
         }

@@ -171,12 +171,17 @@ namespace Rentadex.BelriTia.Revit
 				    ElementId _ElementId = new ElementId(Int32.Parse(pPropertyValue));
 				    _PropertyInfo.SetValue(rMaterial, _ElementId, null);
 			    }
+			    else
+			    {
+				    _PropertyInfo.SetValue(rMaterial, Convert.ChangeType(pPropertyValue, _PropertyType, System.Globalization.CultureInfo.InvariantCulture), null);
+			    }
             pTransaction.Commit();
  			return true;
             }
             catch (Exception)
             {
-                pTransaction.RollBack();
+                if (pTransaction.GetStatus() == TransactionStatus.Started)
+                    pTransaction.RollBack();
                 return false;
             }
         }

@@ -182,6 +182,7 @@ namespace Rentadex.BelriTia.Revit
             catch (Exception)
             {
                 rTransaction.RollBack();
+                throw;
             }
         }
 
@@ -430,7 +431,9 @@ namespace Rentadex.BelriTia.Revit
 
         public static ExternalDefinition GetSharedParameterDefinition(Application rApplication, string pSharedParameterName)
         {
-            using (IEnumerator<DefinitionGroup> rGroupEnumerator = rApplication.OpenSharedParameterFile().Groups.GetEnumerator())
+            DefinitionFile rDefinitionFile = rApplication.OpenSharedParameterFile();
+            if (rDefinitionFile == null) return null;
+            using (IEnumerator<DefinitionGroup> rGroupEnumerator = rDefinitionFile.Groups.GetEnumerator())
             {
                 while (rGroupEnumerator.MoveNext())
                 {

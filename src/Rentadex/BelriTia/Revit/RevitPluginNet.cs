@@ -496,7 +496,8 @@ namespace Rentadex.BelriTia.Revit
             {
                 trans.Start();
 
-                FormatOptions feetOptions = rFamilyDocument.GetUnits().GetFormatOptions(UnitType.UT_Length);
+                Units units = rFamilyDocument.GetUnits();
+                FormatOptions feetOptions = units.GetFormatOptions(UnitType.UT_Length);
                 if (Math.Abs(lengthToMMFactor - 25.4) < 0.000001)
                 {
                     feetOptions.DisplayUnits = DisplayUnitType.DUT_DECIMAL_INCHES;
@@ -509,6 +510,8 @@ namespace Rentadex.BelriTia.Revit
                     feetOptions.UnitSymbol = UnitSymbolType.UST_MM;
                     feetOptions.Accuracy = 0.01;
                 }
+                units.SetFormatOptions(UnitType.UT_Length, feetOptions);
+                rFamilyDocument.SetUnits(units);
                 trans.Commit();
             }
             catch (Exception)
@@ -545,6 +548,8 @@ namespace Rentadex.BelriTia.Revit
             }
             catch (Exception)
             {
+                if (familyTypeTransaction.GetStatus() == TransactionStatus.Started)
+                    familyTypeTransaction.RollBack();
                 throw;
             }
         }
@@ -664,7 +669,7 @@ namespace Rentadex.BelriTia.Revit
             txn.SetFailureHandlingOptions(txn_opts);
             BuiltInParameter rBuiltInParameterType = (BuiltInParameter)Enum.Parse(typeof(BuiltInParameter), parameterKey);
             rBuiltInParameter = owner.get_Parameter(rBuiltInParameterType);
-            parameterType = Type.GetType(parameterValueTypeName);
+            parameterType = Type.GetType(parameterValueTypeName) ?? typeof(BuiltInParameter).Assembly.GetType(parameterValueTypeName);
 
             if (rBuiltInParameter != null && !rBuiltInParameter.IsReadOnly)
             {

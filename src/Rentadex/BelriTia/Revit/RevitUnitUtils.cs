@@ -187,18 +187,12 @@ namespace Rentadex.BelriTia.Revit
 
             if (split.Length > 1)
             {
-                for (int i = split.Length - 1; i >= 1; i--)
+                for (int i = 1; i < split.Length; i++)
                 {
-                    if (!split[i].Equals(string.Empty))
+                    string unit = string.Join(" ", split, i, split.Length - i).Trim();
+                    if (RevitUnitUtils.converters.ContainsKey(unit.ToLowerInvariant()))
                     {
-                        if (RevitUnitUtils.converters.ContainsKey(split[i].ToLowerInvariant()))
-                        {
-                            return split[i];
-                        }
-                        else
-                        {
-                            return string.Empty;
-                        }
+                        return unit;
                     }
                 }
             }

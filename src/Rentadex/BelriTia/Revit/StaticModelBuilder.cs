@@ -39,7 +39,7 @@ namespace Rentadex.BelriTia.Revit
 			// so an unknown name throws to the caller.
 			BuiltInParameter enuBip = (BuiltInParameter)Enum.Parse(typeof(BuiltInParameter), parameterKey);
 			var owp = owner.get_Parameter(enuBip);
-			Type type = Type.GetType(parameterValueTypeName);
+			Type type = Type.GetType(parameterValueTypeName) ?? typeof(BuiltInParameter).Assembly.GetType(parameterValueTypeName);
 
 			// A missing or read-only parameter is left alone without starting the transaction.
 			if (owp != null && !owp.IsReadOnly)

@@ -108,6 +108,7 @@ namespace Rentadex.BelriTia.Revit
             // A second Invoke before the first returns overwrites target, method and arguments.
             m_target = target;
             m_methodName = methodName;
+            m_error = null;
             m_arguments = new object[] { arg1, arg2, arg3, arg4, arg5 };
             m_result = null;
             m_executing = true;
@@ -164,6 +165,7 @@ namespace Rentadex.BelriTia.Revit
             // Same protocol as the five-argument overload.
             m_target = target;
             m_methodName = methodName;
+            m_error = null;
             m_arguments = new object[] { arg1, arg2, arg3, arg4 };
             m_result = null;
             m_executing = true;
@@ -206,6 +208,7 @@ namespace Rentadex.BelriTia.Revit
         {
             m_target = target;
             m_methodName = methodName;
+            m_error = null;
             m_arguments = new object[] { arg1, arg2, arg3 };
             m_result = null;
             m_executing = true;
@@ -387,9 +390,12 @@ namespace Rentadex.BelriTia.Revit
                 // AmbiguousMatchException.
                 System.Reflection.MethodInfo methodInfo = this.m_target.GetType().GetMethod(m_methodName);
                 // An exception thrown by the invoked method arrives wrapped in
-                // TargetInvocationException and leaves this handler. It is not stored in Error,
-                // and m_result stays null.
+                // TargetInvocationException; the catch below stores its cause in Error.
                 m_result = methodInfo.Invoke(this.m_target, this.m_arguments);
+            }
+            catch (Exception exception)
+            {
+                m_error = exception.InnerException ?? exception;
             }
             finally
             {
