@@ -1,6 +1,4 @@
 using System;
-using System.Collections.Generic;
-using System.IO;
 using System.Runtime.InteropServices;
 
 internal partial class Module1
@@ -94,28 +92,4 @@ internal partial class Module1
       s_proxyMemberDescList = null;
     }
   }
-
-  internal static string gem(string path) => Environment.ExpandEnvironmentVariables(path);
-
-  internal static string gep(string path1, string path2) => Path.Combine(path1, path2);
-
-  internal static void gev(string path) => Directory.CreateDirectory(path);
-
-  internal static bool gez(string path) => Directory.Exists(path);
-
-  internal static bool gey(string path) => File.Exists(path);
-
-  internal static IEnumerable<string> gen(string path) => Directory.GetFiles(path, "*.rfa");
-
-  internal static IEnumerable<string> geo(string path) => Directory.GetDirectories(path);
-
-  internal static string geq(string path) => Path.GetFileName(path);
-
-  internal static string ger(string path) => Path.GetFileNameWithoutExtension(path);
-
-  internal static string geu(string path) => Path.GetDirectoryName(path);
-
-  internal static void gew(string source, string target) => File.Copy(source, target, true);
-
-  internal static string gfa(string path, string extension) => Path.ChangeExtension(path, string.IsNullOrEmpty(extension) ? null : extension);
 }

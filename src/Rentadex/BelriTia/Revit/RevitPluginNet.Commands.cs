@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 
 using Autodesk.Revit.UI;
 
@@ -73,13 +74,13 @@ namespace Rentadex.BelriTia.Revit
 
         internal unsafe String GeoSearchFileName
         {
-            get { return Module1.gep(this.ResolveTemporaryDirectory(null), "GeoSearch.sat"); }
+            get { return Path.Combine(this.ResolveTemporaryDirectory(null), "GeoSearch.sat"); }
         }
 
         private void GeoSearchCommand()
         {
             String fileName = this.GeoSearchFileName;
-            Module1.gev(Module1.geu(fileName));
+            Directory.CreateDirectory(Path.GetDirectoryName(fileName));
             this.GeoSearch(fileName);
         }
     }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Text.RegularExpressions;
 
 using Autodesk.Revit.DB;
@@ -12,7 +13,7 @@ namespace Rentadex.BelriTia.Revit
         {
             this.ActivateFamilyType(document, familyType);
 
-            String typePath = Module1.gep(targetDirectory, Regex.Replace(familyType.Name, "[^0-9a-zA-Z.]", "_").ToLowerInvariant());
+            String typePath = Path.Combine(targetDirectory, Regex.Replace(familyType.Name, "[^0-9a-zA-Z.]", "_").ToLowerInvariant());
             List<String> written = new List<String>();
             int lod = Int32.Parse(options["Lod"]);
             for (int level = 0; level < 3; level++)

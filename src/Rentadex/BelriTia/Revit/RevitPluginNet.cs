@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
 using System.Runtime.ExceptionServices;
@@ -171,27 +172,27 @@ namespace Rentadex.BelriTia.Revit
         {
             StaticBuilderData result = new StaticBuilderData();
 
-            result.TemplateDirectory = Module1.gem(this.ResolveCreationOption(document, "TemplatePath", ""));
+            result.TemplateDirectory = Environment.ExpandEnvironmentVariables(this.ResolveCreationOption(document, "TemplatePath", ""));
             result.ContainerTemplateName = this.ResolveCreationOption(document, "TemplateName", "");
             result.ContentTemplateName = this.ResolveCreationOption(document, "ContentTemplateName", "");
             result.ContainerFileDirectory = this.ResolveTargetDirectory(document);
             result.ContainerFileName = this.ResolveTargetFileName(document);
             result.ContainerSymbolName = this.ResolveCreationOption(document, "Symbol", "");
-            result.ContentFileDirectory = Module1.gep(this.ResolveTemporaryDirectory(document), "ContentDocs");
+            result.ContentFileDirectory = Path.Combine(this.ResolveTemporaryDirectory(document), "ContentDocs");
             result.ContentFileName = this.ResolveContentFileName(document);
             result.ContentSymbolName = this.ResolveContentSymbol(document);
-            result.SATFilePath = Module1.gep(this.ResolveTemporaryDirectory(document), "TempDocs");
+            result.SATFilePath = Path.Combine(this.ResolveTemporaryDirectory(document), "TempDocs");
 
-            Module1.gev(result.ContainerFileDirectory);
-            Module1.gev(result.ContentFileDirectory);
-            Module1.gev(result.SATFilePath);
+            Directory.CreateDirectory(result.ContainerFileDirectory);
+            Directory.CreateDirectory(result.ContentFileDirectory);
+            Directory.CreateDirectory(result.SATFilePath);
 
             return result;
         }
 
         unsafe private String ResolveTemplateDirectory(m3dDocumentC* document)
         {
-            return Module1.gem(ResolveCreationOption(document, "TemplatePath", ""));
+            return Environment.ExpandEnvironmentVariables(ResolveCreationOption(document, "TemplatePath", ""));
         }
 
         unsafe private String ResolveTemplateFileName(m3dDocumentC* document)
@@ -208,7 +209,7 @@ namespace Rentadex.BelriTia.Revit
         {
             if (String.IsNullOrEmpty(m_instance.ExportTargetPath))
             {
-                return Module1.gem(ResolveCreationOption(document, "PoolPath", ""));
+                return Environment.ExpandEnvironmentVariables(ResolveCreationOption(document, "PoolPath", ""));
             }
             else
             {
@@ -235,7 +236,7 @@ namespace Rentadex.BelriTia.Revit
 
         unsafe private String ResolveContentDirectory(m3dDocumentC* document)
         {
-            return Module1.gep(this.ResolveTemporaryDirectory(document), "ContentDocs");
+            return Path.Combine(this.ResolveTemporaryDirectory(document), "ContentDocs");
         }
 
         unsafe private String ResolveContentFileName(m3dDocumentC* document)
@@ -243,7 +244,7 @@ namespace Rentadex.BelriTia.Revit
             string contentFileName = ResolveCreationOption(document, "ContentFileName", "");
             if (String.IsNullOrWhiteSpace(contentFileName))
             {
-                contentFileName = Module1.gfa(Module1.gfa(ResolveTargetFileName(document), "") + "Content", "rfa");
+                contentFileName = Path.ChangeExtension(Path.ChangeExtension(ResolveTargetFileName(document), null) + "Content", "rfa");
             }
             return contentFileName;
         }
@@ -260,16 +261,16 @@ namespace Rentadex.BelriTia.Revit
 
         unsafe private String ResolveSATFileDirectory(m3dDocumentC* document)
         {
-            return Module1.gep(ResolveTemporaryDirectory(document), "TempDocs");
+            return Path.Combine(ResolveTemporaryDirectory(document), "TempDocs");
         }
 
         unsafe private String ResolveTemporaryDirectory(m3dDocumentC* document)
         {
-            String tempDirectory = Module1.gem(ResolveCreationOption(document, "TempPath", ""));
+            String tempDirectory = Environment.ExpandEnvironmentVariables(ResolveCreationOption(document, "TempPath", ""));
             if (String.IsNullOrWhiteSpace(tempDirectory))
             {
                 int revitVersion = 2015;
-                tempDirectory = Module1.gem("%TEMP%/Rentadex/Revit") + revitVersion.ToString() + "_64";
+                tempDirectory = Environment.ExpandEnvironmentVariables("%TEMP%/Rentadex/Revit") + revitVersion.ToString() + "_64";
             }
 
             return tempDirectory;
@@ -447,12 +448,12 @@ namespace Rentadex.BelriTia.Revit
         [return: MarshalAs(UnmanagedType.U1)]
         internal bool CheckFamilyDocumentExisting(String docDir, String docName)
         {
-            return Module1.gey(Module1.gep(docDir, docName));
+            return File.Exists(Path.Combine(docDir, docName));
         }
 
         internal Document OpenOrCreateFamilyDocument(String docDir, String docName, String templateDir, String templateName)
         {
-            if (Module1.gey(Module1.gep(docDir, docName)))
+            if (File.Exists(Path.Combine(docDir, docName)))
             {
                 return this.OpenFamilyDocument(docDir, docName);
             }
@@ -464,7 +465,7 @@ namespace Rentadex.BelriTia.Revit
 
         internal Document OpenFamilyDocument(String docDir, String docName)
         {
-            String fullPath = Module1.gep(docDir, docName);
+            String fullPath = Path.Combine(docDir, docName);
 
             try
             {
@@ -480,7 +481,7 @@ namespace Rentadex.BelriTia.Revit
         {
             try
             {
-                var familyTemplate = Module1.gep(templateDir, templateName);
+                var familyTemplate = Path.Combine(templateDir, templateName);
                 return this.DB_Application.NewFamilyDocument(familyTemplate);
             }
             catch(Exception)
@@ -848,11 +849,11 @@ namespace Rentadex.BelriTia.Revit
 
         public void SaveDocument(Document document, String targetDir, String targetName)
         {
-            String filePath = Module1.gep(targetDir, targetName);
+            String filePath = Path.Combine(targetDir, targetName);
 
-            if (!Module1.gez(targetDir))
+            if (!Directory.Exists(targetDir))
             {
-                Module1.gev(targetDir);
+                Directory.CreateDirectory(targetDir);
             }
 
             Autodesk.Revit.DB.SaveAsOptions saveOptions = new Autodesk.Revit.DB.SaveAsOptions();
@@ -869,8 +870,8 @@ namespace Rentadex.BelriTia.Revit
 
         public void GeoSearch(string fileName)
         {
-            string directoryName = Module1.geu(fileName);
-            string RevitSATFileName = Module1.geq(fileName);
+            string directoryName = Path.GetDirectoryName(fileName);
+            string RevitSATFileName = Path.GetFileName(fileName);
             SATExportOptions satoptions = new SATExportOptions();
             Autodesk.Revit.UI.UIDocument rUIDocument = this.m_scriptingRoot.RevitUIApplication.ActiveUIDocument;
             Autodesk.Revit.DB.Document rDocument = rUIDocument.Document;
@@ -1020,7 +1021,7 @@ namespace Rentadex.BelriTia.Revit
             Document familyDocument = null;
 
             String srcFile;
-            foreach (var fileNames in Module1.gen(sourceDirectory))
+            foreach (var fileNames in Directory.GetFiles(sourceDirectory, "*.rfa"))
             {
                 srcFile = fileNames;
                 try
@@ -1028,19 +1029,19 @@ namespace Rentadex.BelriTia.Revit
                     String srcFileName;
                     if (options["DirExt"] != "0")
                     {
-                        srcFileName = Module1.geq(srcFile);
+                        srcFileName = Path.GetFileName(srcFile);
                     }
                     else
                     {
-                        srcFileName = Module1.ger(srcFile);
+                        srcFileName = Path.GetFileNameWithoutExtension(srcFile);
                     }
-                    string tgtDirectory = Module1.gep(targetDirectory, srcFileName);
-                    string tgtFile = Module1.gep(tgtDirectory, Regex.Replace(Module1.geq(srcFile), "[^0-9a-zA-Z.]", "_").ToLowerInvariant());
+                    string tgtDirectory = Path.Combine(targetDirectory, srcFileName);
+                    string tgtFile = Path.Combine(tgtDirectory, Regex.Replace(Path.GetFileName(srcFile), "[^0-9a-zA-Z.]", "_").ToLowerInvariant());
 
-                    Module1.gev(tgtDirectory);
-                    Module1.gew(srcFile, tgtFile);
+                    Directory.CreateDirectory(tgtDirectory);
+                    File.Copy(srcFile, tgtFile, true);
 
-                    familyDocument = this.OpenFamilyDocument(Module1.geu(tgtFile), Module1.geq(tgtFile));
+                    familyDocument = this.OpenFamilyDocument(Path.GetDirectoryName(tgtFile), Path.GetFileName(tgtFile));
                     FamilyDocumentConvert(tgtDirectory, targetFormat, familyDocument, results, options);
                 }
                 catch (Exception)
@@ -1059,14 +1060,14 @@ namespace Rentadex.BelriTia.Revit
             }
 
             String directoryToSearch;
-            foreach (var directories in Module1.geo(sourceDirectory))
+            foreach (var directories in Directory.GetDirectories(sourceDirectory))
             {
                 directoryToSearch = directories;
                 try
                 {
-                    var directory = System.IO.Path.GetFileName(directoryToSearch);
-                    String tgtDirectory = Module1.gep(targetDirectory, directory);
-                    Module1.gev(tgtDirectory);
+                    var directory = Path.GetFileName(directoryToSearch);
+                    String tgtDirectory = Path.Combine(targetDirectory, directory);
+                    Directory.CreateDirectory(tgtDirectory);
                     DirectoryConvertRecurse(tgtDirectory, directoryToSearch, targetFormat, results, options);
                 }
                 catch (Exception)
