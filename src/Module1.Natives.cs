@@ -78,7 +78,7 @@ internal partial class Module1
   {
     if (s_proxyMemberDescList == null)
     {
-      s_proxyMemberDescList = (proxyMemberDescListS*) Module1.AllocateMemory2((ulong) sizeof(proxyMemberDescListS));
+      s_proxyMemberDescList = (proxyMemberDescListS*) Module1.AllocateMemory((ulong) sizeof(proxyMemberDescListS));
       *(long*) s_proxyMemberDescList = 0L;
     }
     return s_proxyMemberDescList;

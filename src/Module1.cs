@@ -7,7 +7,7 @@ using Rentadex.BelriTia.Revit;
 
 internal partial class Module1
 {
-  internal static unsafe void* AllocateMemory2(ulong size)
+  internal static unsafe void* AllocateMemory(ulong size)
   {
     // The unchecked cast keeps only the low 32 bits of size, so a request of 2^32 + 16 bytes
     // reaches PSolMemAlloc as 16 bytes. Callers must keep sizes below 4 GiB. Memory from here is
@@ -136,7 +136,7 @@ internal partial class Module1
     Module1.ReleaseMetaObject((metaObjectC*) d);
   }
 
-  internal static unsafe void ReleaseObjectListXHandle(NativeChannelRecord* d)
+  internal static unsafe void ReleaseChannelRecord(NativeChannelRecord* d)
   {
     Module1.ReleaseListContainer((metaObjListContainerC*) d);
   }
@@ -151,7 +151,7 @@ internal partial class Module1
     Module1.ReleaseMetaObject((metaObjectC*) d);
   }
 
-  internal static unsafe void ReleaseObjectListAHandle(NativeBufferRecord* d)
+  internal static unsafe void ReleaseBufferRecord(NativeBufferRecord* d)
   {
     Module1.ReleaseListContainer((metaObjListContainerC*) d);
   }
@@ -165,7 +165,7 @@ internal partial class Module1
     Module1.ReleaseMetaObject((metaObjectC*) d);
   }
 
-  internal static unsafe void ReleaseObjectListDHandle(NativeContextRecord* d)
+  internal static unsafe void ReleaseContextRecord(NativeContextRecord* d)
   {
     Module1.ReleaseListContainer((metaObjListContainerC*) d);
   }
@@ -187,7 +187,7 @@ internal partial class Module1
     Module1.ReleaseMetaObject((metaObjectC*) d);
   }
 
-  internal static unsafe void ReleaseListContainerFHandle(NativeSlotRecord* d) => Module1.ReleaseListContainer((metaObjListContainerC*) d);
+  internal static unsafe void ReleaseSlotRecord(NativeSlotRecord* d) => Module1.ReleaseListContainer((metaObjListContainerC*) d);
 
   internal static unsafe void ReleaseDocPrefs(m3dDocPrefsC* d)
   {
@@ -200,7 +200,7 @@ internal partial class Module1
 
   internal static unsafe void ReleaseKeyContainerKHandle(KeyContainerKHandle* d) => Module1.ReleaseKeyContainer((metaObjKeyContainerC*) d);
 
-  internal static unsafe void ReleaseObjectListLHandle(NativeQueueRecord* d)
+  internal static unsafe void ReleaseQueueRecord(NativeQueueRecord* d)
   {
     Module1.ReleaseListContainer((metaObjListContainerC*) d);
   }
@@ -220,7 +220,7 @@ internal partial class Module1
     Module1.ReleaseMetaObject((metaObjectC*) d);
   }
 
-  internal static unsafe void ReleaseObjectListMHandle(NativeMarshalRecord* d)
+  internal static unsafe void ReleaseMarshalRecord(NativeMarshalRecord* d)
   {
     Module1.ReleaseListContainer((metaObjListContainerC*) d);
   }
@@ -289,7 +289,7 @@ internal partial class Module1
     Module1.ReleaseMetaObject((metaObjectC*) d);
   }
 
-  internal static unsafe void ReleaseObjectListZHandle(NativeSessionRecord* d)
+  internal static unsafe void ReleaseSessionRecord(NativeSessionRecord* d)
   {
     Module1.ReleaseListContainer((metaObjListContainerC*) d);
   }
@@ -319,15 +319,15 @@ internal partial class Module1
     Module1.ReleaseMetaObject((metaObjectC*) d);
   }
 
-  internal static unsafe void ReleaseKeyContainerHrHandle(NativeStateRecord* d) => Module1.ReleaseKeyContainer((metaObjKeyContainerC*) d);
+  internal static unsafe void ReleaseStateRecord(NativeStateRecord* d) => Module1.ReleaseKeyContainer((metaObjKeyContainerC*) d);
 
-  internal static unsafe void ReleaseHuHandle(NativeEntryRecord* d) => Module1.ReleasePageGroupRecord((NativePageGroupRecord*) d);
+  internal static unsafe void ReleaseEntryRecord(NativeEntryRecord* d) => Module1.ReleasePageGroupRecord((NativePageGroupRecord*) d);
 
-  internal static unsafe void ReleaseHvHandle(NativeSegmentRecord* d) => Module1.ReleaseMapRecord((NativeMapRecord*) d);
+  internal static unsafe void ReleaseSegmentRecord(NativeSegmentRecord* d) => Module1.ReleaseMapRecord((NativeMapRecord*) d);
 
-  internal static unsafe void ReleaseHdHandle(NativeNodeRecord* d) => Module1.ReleaseBlockRecord((NativeBlockRecord*) d);
+  internal static unsafe void ReleaseNodeRecord(NativeNodeRecord* d) => Module1.ReleaseBlockRecord((NativeBlockRecord*) d);
 
-  internal static unsafe void ReleaseHcHandle(NativeLinkRecord* d) => Module1.ReleaseCursorRecord((NativeCursorRecord*) d);
+  internal static unsafe void ReleaseLinkRecord(NativeLinkRecord* d) => Module1.ReleaseCursorRecord((NativeCursorRecord*) d);
 
   /// <summary>
   /// Releases the buffer with fixed arguments. Callers pass nothing but the buffer.
@@ -548,7 +548,7 @@ internal partial class Module1
   [return: MarshalAs(UnmanagedType.U1)]
   internal static unsafe bool IsModelType(RevitScriptingRoot* d, int modelType) => modelType == 1;
 
-  internal static unsafe void ReleaseIcHandle(NativeHeaderRecord* d) => Module1.ReleaseWindowRecord((NativeWindowRecord*) d);
+  internal static unsafe void ReleaseHeaderRecord(NativeHeaderRecord* d) => Module1.ReleaseWindowRecord((NativeWindowRecord*) d);
 
   /// <summary>
   /// This is a plain pointer conversion; no reference count changes.
