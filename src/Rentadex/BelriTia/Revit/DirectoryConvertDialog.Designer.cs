@@ -56,7 +56,7 @@ namespace Rentadex.BelriTia.Revit
             this.optionsLayout = new System.Windows.Forms.FlowLayoutPanel();
             this.hiddenLinesOption = new System.Windows.Forms.CheckBox();
             this.dirGroup = new System.Windows.Forms.GroupBox();
-            this.flowLayoutPanel1 = new System.Windows.Forms.FlowLayoutPanel();
+            this.dirLayout = new System.Windows.Forms.FlowLayoutPanel();
             this.withExt = new System.Windows.Forms.RadioButton();
             this.withoutExt = new System.Windows.Forms.RadioButton();
             this.controlLayout = new System.Windows.Forms.FlowLayoutPanel();
@@ -72,7 +72,7 @@ namespace Rentadex.BelriTia.Revit
             this.optionsGroup.SuspendLayout();
             this.optionsLayout.SuspendLayout();
             this.dirGroup.SuspendLayout();
-            this.flowLayoutPanel1.SuspendLayout();
+            this.dirLayout.SuspendLayout();
             this.controlLayout.SuspendLayout();
             this.SuspendLayout();
             //
@@ -247,16 +247,16 @@ namespace Rentadex.BelriTia.Revit
             this.dirGroup.Name = "dirGroup";
             this.dirGroup.Size = new System.Drawing.Size(500, 48);
             this.dirGroup.Text = "Zielordner benennen";
-            this.dirGroup.Controls.Add(this.flowLayoutPanel1);
+            this.dirGroup.Controls.Add(this.dirLayout);
             //
-            // flowLayoutPanel1
+            // dirLayout
             //
-            this.flowLayoutPanel1.AutoSize = true;
-            this.flowLayoutPanel1.AutoSizeMode = System.Windows.Forms.AutoSizeMode.GrowAndShrink;
-            this.flowLayoutPanel1.Location = new System.Drawing.Point(6, 19);
-            this.flowLayoutPanel1.Name = "flowLayoutPanel1";
-            this.flowLayoutPanel1.Controls.Add(this.withExt);
-            this.flowLayoutPanel1.Controls.Add(this.withoutExt);
+            this.dirLayout.AutoSize = true;
+            this.dirLayout.AutoSizeMode = System.Windows.Forms.AutoSizeMode.GrowAndShrink;
+            this.dirLayout.Location = new System.Drawing.Point(6, 19);
+            this.dirLayout.Name = "dirLayout";
+            this.dirLayout.Controls.Add(this.withExt);
+            this.dirLayout.Controls.Add(this.withoutExt);
             //
             // withExt
             //
@@ -327,8 +327,8 @@ namespace Rentadex.BelriTia.Revit
             this.optionsLayout.PerformLayout();
             this.dirGroup.ResumeLayout(false);
             this.dirGroup.PerformLayout();
-            this.flowLayoutPanel1.ResumeLayout(false);
-            this.flowLayoutPanel1.PerformLayout();
+            this.dirLayout.ResumeLayout(false);
+            this.dirLayout.PerformLayout();
             this.controlLayout.ResumeLayout(false);
             this.ResumeLayout(false);
             this.PerformLayout();

@@ -41,7 +41,7 @@ namespace Rentadex.BelriTia.Revit
         private System.Windows.Forms.Button cancelButton;
         private System.Windows.Forms.Button okButton;
         private System.Windows.Forms.GroupBox dirGroup;
-        private System.Windows.Forms.FlowLayoutPanel flowLayoutPanel1;
+        private System.Windows.Forms.FlowLayoutPanel dirLayout;
         private RadioButton withExt;
         private RadioButton withoutExt;
     }
