@@ -124,7 +124,6 @@ namespace Rentadex.BelriTia.Revit
             if (m_executing)
             {
                 while (m_error == null) {
-                    object dummy = System.Threading.Thread.CurrentThread;
                     // m_executing is volatile, so the change made on the Revit thread is seen by
                     // this polling loop.
                     System.Threading.Thread.Sleep( 8 ); // prevents busy waiting
@@ -142,9 +141,8 @@ namespace Rentadex.BelriTia.Revit
             // stored object with throw resets its stack trace.
             if(exception != null)
             {
-                Exception tempException = m_error;
                 m_error = null;
-                throw tempException;
+                throw exception;
             }
 
             // This is an unboxing cast, so TRet must match the returned runtime type. A null
@@ -175,7 +173,6 @@ namespace Rentadex.BelriTia.Revit
             if (m_executing)
             {
                 while (m_error == null) {
-                    object dummy = System.Threading.Thread.CurrentThread;
                     System.Threading.Thread.Sleep( 8 ); // prevents busy waiting
 
                     // Jump out of the while loop if m_executing has turned false
@@ -189,9 +186,8 @@ namespace Rentadex.BelriTia.Revit
 
             if(exception != null)
             {
-                Exception tempException = m_error;
                 m_error = null;
-                throw tempException;
+                throw exception;
             }
 
             return (TRet)m_result;
@@ -218,7 +214,6 @@ namespace Rentadex.BelriTia.Revit
             if (m_executing)
             {
                 while (m_error == null) {
-                    object dummy = System.Threading.Thread.CurrentThread;
                     System.Threading.Thread.Sleep( 8 ); // prevents busy waiting
 
                     // Jump out of the while loop if m_executing has turned false
@@ -232,9 +227,8 @@ namespace Rentadex.BelriTia.Revit
 
             if(exception != null)
             {
-                Exception tempException = m_error;
                 m_error = null;
-                throw tempException;
+                throw exception;
             }
 
             return (TRet)m_result;
@@ -262,7 +256,6 @@ namespace Rentadex.BelriTia.Revit
             if (m_executing)
             {
                 while (m_error == null) {
-                    object dummy = System.Threading.Thread.CurrentThread;
                     System.Threading.Thread.Sleep( 8 ); // prevents busy waiting
 
                     // Jump out of the while loop if m_executing has turned false
@@ -276,9 +269,8 @@ namespace Rentadex.BelriTia.Revit
 
             if(exception != null)
             {
-                Exception tempException = m_error;
                 m_error = null;
-                throw tempException;
+                throw exception;
             }
 
             return (TRet)m_result;
@@ -304,7 +296,6 @@ namespace Rentadex.BelriTia.Revit
             if (m_executing)
             {
                 while (m_error == null) {
-                    object dummy = System.Threading.Thread.CurrentThread;
                     System.Threading.Thread.Sleep( 8 ); // prevents busy waiting
 
                     // Jump out of the while loop if m_executing has turned false
@@ -318,9 +309,8 @@ namespace Rentadex.BelriTia.Revit
 
             if(exception != null)
             {
-                Exception tempException = m_error;
                 m_error = null;
-                throw tempException;
+                throw exception;
             }
 
             return (TRet)m_result;
@@ -347,7 +337,6 @@ namespace Rentadex.BelriTia.Revit
             if (m_executing)
             {
                 while (m_error == null) {
-                    object dummy = System.Threading.Thread.CurrentThread;
                     System.Threading.Thread.Sleep( 8 ); // prevents busy waiting
 
                     // Jump out of the while loop if m_executing has turned false
@@ -361,9 +350,8 @@ namespace Rentadex.BelriTia.Revit
 
             if(exception != null)
             {
-                Exception tempException = m_error;
                 m_error = null;
-                throw tempException;
+                throw exception;
             }
 
             return (TRet)m_result;
