@@ -12,7 +12,7 @@ internal partial class Module1
     // The unchecked cast keeps only the low 32 bits of size, so a request of 2^32 + 16 bytes
     // reaches PSolMemAlloc as 16 bytes. Callers must keep sizes below 4 GiB. Memory from here is
     // released only through PSolMemFree, via FreeMemory or FreeMemoryBlock.
-    return (void*) Module1.PSolMemAlloc(unchecked ((uint) size));
+    return Module1.PSolMemAlloc(unchecked ((uint) size));
   }
 
   internal static unsafe void FreeMemory(void* p) => Module1.PSolMemFree(p);
@@ -231,7 +231,7 @@ internal partial class Module1
   {
     // This handle is a normal handle with no target yet, so the slot is valid to free or retarget
     // before SetGcHandleTarget runs. Until then, GetRevitPlugin returns null.
-    IntPtr handle = (IntPtr) GCHandle.Alloc((object) null);
+    IntPtr handle = (IntPtr) GCHandle.Alloc(null);
     *(long*) d = (long) handle.ToPointer();
     return d;
   }
@@ -258,7 +258,7 @@ internal partial class Module1
     GCHandle handle = (GCHandle) new IntPtr(*(long*) d);
     // Retargeting lets go of the previous target while the handle value that native code stores
     // stays the same.
-    handle.Target = (object) target;
+    handle.Target = target;
     return d;
   }
 
@@ -360,7 +360,7 @@ internal partial class Module1
   internal static unsafe StaticBuilderHandle* SetStaticBuilderTarget(StaticBuilderHandle* d, StaticBuilderData target)
   {
     GCHandle handle = (GCHandle) new IntPtr(*(long*) d);
-    handle.Target = (object) target;
+    handle.Target = target;
     return d;
   }
 
@@ -378,7 +378,7 @@ internal partial class Module1
   internal static unsafe RevitMetaComHandle* SetRevitMetaComTarget(RevitMetaComHandle* d, RevitMetaComNet target)
   {
     GCHandle handle = (GCHandle) new IntPtr(*(long*) d);
-    handle.Target = (object) target;
+    handle.Target = target;
     return d;
   }
 
@@ -482,7 +482,7 @@ internal partial class Module1
   internal static unsafe ParametricContextHandle* SetParametricContextTarget(ParametricContextHandle* d, ParametricContext target)
   {
     GCHandle handle = (GCHandle) new IntPtr(*(long*) d);
-    handle.Target = (object) target;
+    handle.Target = target;
     return d;
   }
 
@@ -587,7 +587,7 @@ internal partial class Module1
   internal static unsafe NativeCursorHandle* SetScriptingRootTarget(NativeCursorHandle* d, RevitScriptingRootNet target)
   {
     GCHandle handle = (GCHandle) new IntPtr(*(long*) d);
-    handle.Target = (object) target;
+    handle.Target = target;
     return d;
   }
 
@@ -647,7 +647,7 @@ internal partial class Module1
     // This allocates a new handle and overwrites the slot, which is meant for an empty slot.
     // SetDocumentTargetHandle instead retargets the handle already in the slot and allocates
     // nothing.
-    IntPtr handle = (IntPtr) GCHandle.Alloc((object) target);
+    IntPtr handle = (IntPtr) GCHandle.Alloc(target);
     *(long*) d = (long) handle.ToPointer();
     return d;
   }
@@ -692,7 +692,7 @@ internal partial class Module1
 
   internal static unsafe NativeSurfaceHandle* SetModelRepresentationTarget(NativeSurfaceHandle* d, RevitModelRepresentationNet target)
   {
-    IntPtr handle = (IntPtr) GCHandle.Alloc((object) target);
+    IntPtr handle = (IntPtr) GCHandle.Alloc(target);
     *(long*) d = (long) handle.ToPointer();
     return d;
   }
@@ -723,7 +723,7 @@ internal partial class Module1
     // CopyDocumentHandle. Only the object it keeps alive changes, so no handle is leaked or freed
     // here.
     GCHandle handle = (GCHandle) new IntPtr(*(long*) d);
-    handle.Target = (object) target;
+    handle.Target = target;
     return d;
   }
 
@@ -743,7 +743,7 @@ internal partial class Module1
 
   internal static unsafe NativeSharedHandle* SetModelDefinitionTarget(NativeSharedHandle* d, RevitModelDefinitionNet target)
   {
-    IntPtr handle = (IntPtr) GCHandle.Alloc((object) target);
+    IntPtr handle = (IntPtr) GCHandle.Alloc(target);
     *(long*) d = (long) handle.ToPointer();
     return d;
   }
