@@ -119,7 +119,7 @@ namespace Rentadex.BelriTia.Revit
                   else if (lParamType == typeof(bool))
                   {
                     bool lValue = Boolean.Parse(pParameterValue);
-                    lParam.Set(lValue == true ? 1 : 0);
+                    lParam.Set(lValue ? 1 : 0);
                   }
                   else if (lParamType == typeof(int))
                   {

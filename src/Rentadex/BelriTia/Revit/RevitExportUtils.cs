@@ -294,7 +294,6 @@ namespace Rentadex.BelriTia.Revit
             foreach (FamilyParameter familyParameter in rFamilyParameters)
             {
                 Definition definition = familyParameter.Definition;
-                string parameterName = definition.Name;
                 try
                 {
                     // Only double parameters get a unit, so the cells of other storage types stay
@@ -349,8 +348,6 @@ namespace Rentadex.BelriTia.Revit
             pFileWriter.Write(";"); // variant LOD
             foreach (FamilyParameter familyParameter in rFamilyParameters)
             {
-                string variableName = familyParameter.Definition.Name;
-
                 StorageType paramType = familyParameter.StorageType;
                 switch (paramType)
                 {
@@ -388,11 +385,11 @@ namespace Rentadex.BelriTia.Revit
                                     // Feet-and-fractional-inch values get exactly two decimals,
                                     // e.g. 3.14159 becomes "3.14". Invariant culture keeps '.' as
                                     // the decimal separator on any system locale.
-                                    pFileWriter.Write(((double) convertedValue).ToString("F2", System.Globalization.CultureInfo.InvariantCulture.NumberFormat));
+                                    pFileWriter.Write(convertedValue.ToString("F2", System.Globalization.CultureInfo.InvariantCulture.NumberFormat));
                                 }
                                 else
                                 {
-                                    pFileWriter.Write(((double) convertedValue).ToString(System.Globalization.CultureInfo.InvariantCulture.NumberFormat));
+                                    pFileWriter.Write(convertedValue.ToString(System.Globalization.CultureInfo.InvariantCulture.NumberFormat));
                                 }
                             }
                             catch (Exception e)
@@ -421,8 +418,6 @@ namespace Rentadex.BelriTia.Revit
             pFileWriter.Write("A;");
             foreach (FamilyParameter familyParameter in rFamilyParameters)
             {
-                string variableName = familyParameter.Definition.Name;
-
                 var type = familyParameter.StorageType;
                 switch (type)
                 {

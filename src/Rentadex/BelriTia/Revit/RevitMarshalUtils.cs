@@ -8,14 +8,12 @@ namespace Rentadex.BelriTia.Revit
     {
         public static double DegToRad(double deg)
         {
-            double ret = deg * (Math.PI / 180);
-            return ret;
+            return deg * (Math.PI / 180);
         }
 
         public static double RadToDeg(double rad)
         {
-            double ret = rad * (180 / Math.PI);
-            return ret;
+            return rad * (180 / Math.PI);
         }
     }
 }

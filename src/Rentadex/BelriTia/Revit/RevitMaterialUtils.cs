@@ -501,7 +501,7 @@ namespace Rentadex.BelriTia.Revit
             {
                 string _Config = pMaterialValueConfiguration.Split(new Char[] { ';' })[0];
                 string _TypeName = _Config.Substring(0, _Config.IndexOf("("));
-                string _Value = _Config.Substring(_Config.IndexOf("(") + 1, _Config.IndexOf(")") + (-1 - _Config.IndexOf("(")));
+                string _Value = _Config.Substring(_Config.IndexOf("(") + 1, _Config.IndexOf(")") - _Config.IndexOf("(") - 1);
                 Type _Type = Type.GetType(_TypeName);
                 System.Reflection.ConstructorInfo _ConstructorInfo = _Type.GetConstructor(new Type[] { typeof(string) });
                 object[] _Args = new object[] { _Value };
@@ -519,7 +519,7 @@ namespace Rentadex.BelriTia.Revit
             {
                 string _Config = pMaterialValueConfiguration.Split(new Char[] { ';' })[1];
                 string _TypeName = _Config.Substring(0, _Config.IndexOf("("));
-                string _Value = _Config.Substring(_Config.IndexOf("(") + 1, _Config.IndexOf(")") + (-1 - _Config.IndexOf("(")));
+                string _Value = _Config.Substring(_Config.IndexOf("(") + 1, _Config.IndexOf(")") - _Config.IndexOf("(") - 1);
                 Type _Type = Type.GetType(_TypeName);
                 System.Reflection.ConstructorInfo _ConstructorInfo = _Type.GetConstructor(new Type[] { typeof(string) });
                 object[] _Args = new object[] { _Value };

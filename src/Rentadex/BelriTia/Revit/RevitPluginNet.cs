@@ -442,7 +442,7 @@ namespace Rentadex.BelriTia.Revit
                     }
                 }
             }
-            return count < 2 ? false : true;
+            return count >= 2;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
@@ -618,9 +618,7 @@ namespace Rentadex.BelriTia.Revit
 
         public unsafe void ShareFamilyParameters(m3dDocumentC* mDocument, Document rFamilyDocument, Family rFamily, String pSharedParameterFile, mDocClassifyIdInfoC* mClassification)
         {
-            String originalSharedParameterFileName = null;
-            String emptyFileName = null;
-            originalSharedParameterFileName = string.Empty;
+            String originalSharedParameterFileName = string.Empty;
             try
             {
                 if (RevitParameterUtils.SetSharedParameterFile(this.DB_Application, pSharedParameterFile, ref originalSharedParameterFileName))
@@ -642,7 +640,7 @@ namespace Rentadex.BelriTia.Revit
             }
             finally
             {
-                emptyFileName = string.Empty;
+                String emptyFileName = string.Empty;
                 RevitParameterUtils.SetSharedParameterFile(this.m_scriptingRoot.RevitDBApplication, originalSharedParameterFileName, ref emptyFileName);
             }
         }
@@ -680,7 +678,7 @@ namespace Rentadex.BelriTia.Revit
 
                     if (parameterType.IsEnum)
                     {
-                        int paramValue = Convert.ToInt32((Enum)Enum.Parse(parameterType, parameterValueString));
+                        int paramValue = Convert.ToInt32(Enum.Parse(parameterType, parameterValueString));
                         rBuiltInParameter.Set(paramValue);
                     }
                     else if (parameterType == typeof(Double))
@@ -1020,10 +1018,8 @@ namespace Rentadex.BelriTia.Revit
         {
             Document familyDocument = null;
 
-            String srcFile;
-            foreach (var fileNames in Directory.GetFiles(sourceDirectory, "*.rfa"))
+            foreach (var srcFile in Directory.GetFiles(sourceDirectory, "*.rfa"))
             {
-                srcFile = fileNames;
                 try
                 {
                     String srcFileName;
@@ -1059,10 +1055,8 @@ namespace Rentadex.BelriTia.Revit
                 }
             }
 
-            String directoryToSearch;
-            foreach (var directories in Directory.GetDirectories(sourceDirectory))
+            foreach (var directoryToSearch in Directory.GetDirectories(sourceDirectory))
             {
-                directoryToSearch = directories;
                 try
                 {
                     var directory = Path.GetFileName(directoryToSearch);
@@ -1121,7 +1115,6 @@ namespace Rentadex.BelriTia.Revit
         {
             try
             {
-                IDictionary<String, String> opts = new Dictionary<String, String>();
                 options["IgnoreAttributes"] = this.GetGlobalOption("BatchConvert", "IgnoreAttributes");
                 RevitExportUtils.ExportCSV(pDocument, pCSVFilePath, options);
                 return 1;
@@ -1159,8 +1152,7 @@ namespace Rentadex.BelriTia.Revit
             [return: MarshalAs(UnmanagedType.U1)]
             get
             {
-                bool isLocked = this.m_guiLocked != 0;
-                return isLocked;
+                return this.m_guiLocked != 0;
             }
         }
 

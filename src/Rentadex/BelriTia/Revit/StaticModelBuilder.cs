@@ -51,7 +51,7 @@ namespace Rentadex.BelriTia.Revit
 
 					if (type.IsEnum)
 					{
-						int ival = Convert.ToInt32((Enum)Enum.Parse(type, parameterValueString));
+						int ival = Convert.ToInt32(Enum.Parse(type, parameterValueString));
 						owp.Set(ival);
 					}
 					else if (type == typeof(double))
