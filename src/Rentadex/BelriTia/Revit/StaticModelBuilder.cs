@@ -29,69 +29,69 @@ namespace Rentadex.BelriTia.Revit
 		
 		public void SetBuiltInParameterValue(Element owner, string parameterKey, string parameterValueTypeName, string parameterValueString)
 		{
-			Transaction tsm = new Transaction(owner.Document);
-			tsm.SetName("AdjustConnector");
-			FailureHandlingOptions failOptions = tsm.GetFailureHandlingOptions();
+			Transaction transaction = new Transaction(owner.Document);
+			transaction.SetName("AdjustConnector");
+			FailureHandlingOptions failOptions = transaction.GetFailureHandlingOptions();
 			failOptions.SetFailuresPreprocessor(this);
-			tsm.SetFailureHandlingOptions(failOptions);
+			transaction.SetFailureHandlingOptions(failOptions);
 			
 			// parameterKey must name a BuiltInParameter member; this parse runs outside the try,
 			// so an unknown name throws to the caller.
-			BuiltInParameter enuBip = (BuiltInParameter)Enum.Parse(typeof(BuiltInParameter), parameterKey);
-			var owp = owner.get_Parameter(enuBip);
+			BuiltInParameter builtInParameter = (BuiltInParameter)Enum.Parse(typeof(BuiltInParameter), parameterKey);
+			var parameter = owner.get_Parameter(builtInParameter);
 			Type type = Type.GetType(parameterValueTypeName) ?? typeof(BuiltInParameter).Assembly.GetType(parameterValueTypeName);
 
 			// A missing or read-only parameter is left alone without starting the transaction.
-			if (owp != null && !owp.IsReadOnly)
+			if (parameter != null && !parameter.IsReadOnly)
 			{
 				try
 				{
 
-					tsm.Start();
+					transaction.Start();
 
 					if (type.IsEnum)
 					{
 						int ival = Convert.ToInt32(Enum.Parse(type, parameterValueString));
-						owp.Set(ival);
+						parameter.Set(ival);
 					}
 					else if (type == typeof(double))
 					{
 						double value = double.Parse(parameterValueString, CultureInfo.InvariantCulture);
-						if (owp.Definition.UnitType == UnitType.UT_Length)
+						if (parameter.Definition.UnitType == UnitType.UT_Length)
 						{
 							// Length text is read as millimetres and stored in feet, Revit's
 							// internal unit: 304.8 becomes 1.0.
 							value = value / 12.0 / 25.4;
 						}
-						else if (owp.Definition.UnitType == UnitType.UT_Angle)
+						else if (parameter.Definition.UnitType == UnitType.UT_Angle)
 						{
 							// Angle text is read as degrees and stored in radians: 90 becomes
 							// about 1.5708.
 							value = value / 180.0 * Math.PI;
 						}
-						owp.Set(value);
+						parameter.Set(value);
 					}
 					else if (type == typeof(string))
 					{
-						owp.Set(parameterValueString);
+						parameter.Set(parameterValueString);
 					}
 					else if (type == typeof(bool))
 					{
 						bool val = bool.Parse(parameterValueString);
-						owp.Set(val ? 1 : 0);
+						parameter.Set(val ? 1 : 0);
 					}
 					else if (type == typeof(int))
 					{
 						int val = int.Parse(parameterValueString, CultureInfo.InvariantCulture);
-						owp.Set(val);
+						parameter.Set(val);
 					}
 
-					tsm.Commit();
+					transaction.Commit();
 				}
 				catch (Exception)
 				{
 					// Any parse or Set failure undoes the change and is not rethrown.
-					tsm.RollBack();
+					transaction.RollBack();
 				}
 			}
 		}
